@@ -1,0 +1,12 @@
+public enum AudioPickSubItemMode
+{
+		Disabled,
+		Random,
+		RandomNotSameTwice,
+		Sequence,
+		SequenceWithRandomStart,
+		AllSimultaneously,
+		TwoSimultaneously,
+		StartLoopSequenceWithFirst,
+		RandomNotSameTwiceOddsEvens
+}

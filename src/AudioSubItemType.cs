@@ -1,0 +1,4 @@
+public enum AudioSubItemType
+{
+	Clip, Item
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CameraUtils
+{
+	public static float GetAspectRatio( )
+	{
+		return (float)Screen.width / (float)Screen.height;
+	}
+}

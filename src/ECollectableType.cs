@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum ECollectableType
+{
+	GrassInMidAir, GrassInJumpPath, GrassOnRoad, GrassOnVerticalBlock, Max
+}

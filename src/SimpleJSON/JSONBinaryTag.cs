@@ -1,0 +1,18 @@
+using ASCIIEncoding = System.Text.ASCIIEncoding;
+using Int32 = System.Int32;
+using System;
+using System.Text;
+
+namespace SimpleJSON
+{
+	public enum JSONBinaryTag
+	{
+		Array			= 1,
+		Class			= 2,
+		Value			= 3,
+		IntValue		= 4,
+		DoubleValue		= 5,
+		BoolValue		= 6,
+		FloatValue		= 7
+	}
+}

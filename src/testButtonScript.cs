@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class testButtonScript : MonoBehaviour
+{
+	void Start( )
+	{
+	
+	}
+
+	void Update( )
+	{
+	
+	}
+
+	public void TestMNethod( )
+	{
+		Debug.Log( "Button pressed" );
+	}
+}
