@@ -30,7 +30,7 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
         googleAnalytics.LogScreen(screenName);
     }
     
-    public void LogEvent(string eventCategory, string eventAction, string eventLabel, float value)
+    public void LogEvent(string eventCategory, string eventAction, string eventLabel, float value = 0)
     {        
         // The cast drops the fraction toward zero, so a value of 2.9 is sent as 2; LogTiming does
         // the same with its interval.

@@ -1,17 +1,6 @@
 using System;
 using UnityEngine;
 
-// enum containing the different scene ids
-public enum ESceneId
-{
-	E_Invalid = -1,
-	E_ProfileSelect	=0,
-	E_MainMenu,
-	E_InGame,
-	E_MiniGame,
-	E_MAX
-};
-
 [System.Serializable]
 public class SceneIdStats : ScriptableObject
 {
