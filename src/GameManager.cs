@@ -205,6 +205,7 @@ public class GameManager : MonoSingleton<GameManager>
 		m_FloorManager.OnGameOver();
 		EventManager.SendGameEvent(EGameEventId.PCGDisabled);
 		m_MiniGame.ForceStopMiniGame();
+		MonoSingleton<GUIManager>.Instance.HideMenu(GUIManager.Menus.help);
 		MonoSingleton<TutorialManager>.Instance.OnGameOver();
 		MonoSingleton<ScoreManager>.Instance.OnGameOver();
 		MonoSingleton<SaveLoadManager>.Instance.SaveData();
