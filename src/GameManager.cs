@@ -10,6 +10,7 @@ public class GameManager : MonoSingleton<GameManager>
 	public Camera2DFollow GameCamera { get { return null; } }
 	public CameraTarget CameraTarget { get { return null; } }
 	public TrumperController Trumper { get { return null; } }
+	public MiniGame MiniGame { get { return null; } }
 	public PoolManager PoolManager { get { return null; } }
 	public PlayerController Player { get { return null; } }
 	public PlayerController PlayerToTrack { get { return null; } }
