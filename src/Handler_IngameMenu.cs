@@ -1,18 +1,58 @@
-// SKELETON: signatures only, replaced by the real Handler_IngameMenu (issue 6).
+// The in-game HUD: the distance ran and the throttle meter; its one corner button (upper right)
+// pauses and resumes the round.
 using UnityEngine;
 
 public class Handler_IngameMenu : MonoBehaviour, ICornerButtonUsable
 {
-	public ScoreGUI Score { get { return null; } }
-	public ThrottleMeter Throttle { get { return null; } }
+	[ SerializeField 	]
+	private ScoreGUI 		m_Score;
+	[ SerializeField 	]
+	private ThrottleMeter 	m_Throttle;
 
-	public Sprite upperRightButtonImage { get; set; }
-	public Sprite lowerRightButtonImage { get; set; }
-	public Sprite lowerLeftButtonImage { get; set; }
-	public string upperRightButtonAudioId { get; set; }
-	public string lowerRightButtonAudioId { get; set; }
-	public string lowerLeftButtonAudioId { get; set; }
-	public void UpperRightButtonFunctionality() { }
-	public void LowerRightButtonFunctionality() { }
-	public void LowerLeftButtonFunctionality() { }
+	[ SerializeField 	]
+	private Sprite 			m_PauseButtonImage;
+	[ SerializeField 	]
+	private string 			m_PauseButtonAudioId;
+
+	private bool 			m_bIsPaused = false;
+
+	public ScoreGUI Score { get { return m_Score; } }
+	public ThrottleMeter Throttle { get { return m_Throttle; } }
+
+	public Sprite upperRightButtonImage { get ; set; }
+	public Sprite lowerRightButtonImage { get ; set; }
+	public Sprite lowerLeftButtonImage { get ; set; }
+
+	public string upperRightButtonAudioId { get ; set; }
+	public string lowerRightButtonAudioId { get ; set; }
+	public string lowerLeftButtonAudioId { get ; set; }
+
+	private void Awake( )
+	{
+		// only the pause button; the other corner buttons hide
+		upperRightButtonImage = m_PauseButtonImage;
+		upperRightButtonAudioId = m_PauseButtonAudioId;
+	}
+
+	public void UpperRightButtonFunctionality( )
+	{
+		m_bIsPaused = !m_bIsPaused;
+		if( m_bIsPaused )
+		{
+			AnalyticsManager.Instance.LogEvent( "ButtonPressed", "Corner Button", "Pause", 0 );
+			EventManager.PauseGame( );
+		}
+		else
+		{
+			EventManager.ResumeGame( );
+		}
+	}
+
+	public void LowerRightButtonFunctionality( )
+	{
+	}
+
+	public void LowerLeftButtonFunctionality( )
+	{
+	}
 }
