@@ -423,7 +423,8 @@ public class GameManager : MonoSingleton<GameManager>
 	}
 
 	//_____________________________________________________
-	// Only the lead's body (tagged PlayerBody) is hurt; its ground collider lands on the obstacle.
+	// Coming down on top of an obstacle is a landing; any other contact of the lead is a hit. Seen
+	// from the obstacle, the contact normal points down when the lead lands on it.
 	public void OnObstacleHitCollider(Obstacle obstacle, Collision2D collision)
 	{
 		if (!IsPlayerCollider(collision.collider))
@@ -431,20 +432,20 @@ public class GameManager : MonoSingleton<GameManager>
 			return;
 		}
 
-		if (collision.collider.gameObject.tag == "PlayerBody")
+		if (collision.contacts[0].normal.y < -0.5f)
 		{
-			OnPlayerHitObstacle(obstacle);
+			m_Player.OnLandedOnObstacle(obstacle);
 		}
 		else
 		{
-			m_Player.OnLandedOnObstacle(obstacle);
+			OnPlayerHitObstacle(obstacle);
 		}
 	}
 
 	//_____________________________________________________
 	public void OnObstacleHitTrigger(Obstacle obstacle, Collider2D collider)
 	{
-		if (IsPlayerCollider(collider) && collider.gameObject.tag == "PlayerBody")
+		if (IsPlayerCollider(collider))
 		{
 			OnPlayerHitObstacle(obstacle);
 		}
