@@ -61,17 +61,11 @@ namespace UnityEngine
 			}
 		}
 
-		public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "unity-standin", productName); } }
-
 		// An editor platform, so the game reads streaming assets from dataPath/StreamingAssets.
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static bool isEditor { get { return true; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static string productName { get { return "Game"; } }
-		public static string companyName { get { return "DefaultCompany"; } }
-		public static string version { get { return "1.0"; } }
-		public static string unityVersion { get { return "5.3.4f1"; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
 
@@ -79,7 +73,6 @@ namespace UnityEngine
 
 		public static int loadedLevel { get { return Engine.s_LoadedLevel; } }
 		public static string loadedLevelName { get { return Engine.s_LoadedLevelName; } }
-		public static int levelCount { get { return Engine.s_Scenes.Count; } }
 
 		// Loads at the end of this frame: every object not kept by DontDestroyOnLoad is destroyed, then the scene's builder runs.
 		public static void LoadLevel(string name)
@@ -97,16 +90,6 @@ namespace UnityEngine
 			AsyncOperation op = new AsyncOperation();
 			Engine.RequestLoad(levelName, op);
 			return op;
-		}
-
-		public static AsyncOperation LoadLevelAdditiveAsync(int index)
-		{
-			return LoadLevelAdditiveAsync(index >= 0 && index < Engine.s_Scenes.Count ? Engine.s_Scenes[index].Key : "#" + index);
-		}
-
-		public static void LoadLevelAdditive(string name)
-		{
-			Engine.LoadSceneNow(name, true);
 		}
 
 		#endregion
@@ -266,15 +249,6 @@ namespace UnityEngine
 			}
 			return obj;
 		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			AsyncOperation op = new AsyncOperation();
-			op.m_Done = true;
-			return op;
-		}
-
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 
 	public static class Debug
@@ -286,10 +260,8 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { EngineHost.Log.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { EngineHost.Log.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { EngineHost.Log.WriteLine("Exception: " + exception); }
 		public static void LogException(Exception exception, Object context) { LogException(exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
@@ -303,16 +275,11 @@ namespace UnityEngine
 
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
 	public static class SystemInfo
 	{
 		public static bool supportsImageEffects { get { return true; } }
-		public static bool supportsRenderTextures { get { return true; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
-		public static string deviceModel { get { return "Stand-in"; } }
 	}
 }

@@ -33,12 +33,7 @@ namespace UnityEngine
 		public static int height { get { return s_Height; } }
 		public static float dpi { get { return s_Dpi; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static bool fullScreen { get; set; } = true;
 		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
 	}
 
 	public sealed class Camera : Behaviour
@@ -65,7 +60,6 @@ namespace UnityEngine
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
 
@@ -95,9 +89,7 @@ namespace UnityEngine
 			get { return s_All.Find(c => c.isActiveAndEnabled && c.CompareTag("MainCamera")); }
 		}
 
-		public static Camera current { get { return null; } }
 		public static Camera[] allCameras { get { return s_All.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		#endregion
 

@@ -22,16 +22,6 @@ namespace UnityEngine.EventSystems
 		void OnPointerClick(PointerEventData eventData);
 	}
 
-	public interface IPointerEnterHandler : IEventSystemHandler
-	{
-		void OnPointerEnter(PointerEventData eventData);
-	}
-
-	public interface IPointerExitHandler : IEventSystemHandler
-	{
-		void OnPointerExit(PointerEventData eventData);
-	}
-
 	public abstract class UIBehaviour : MonoBehaviour
 	{
 		public virtual bool IsActive() { return isActiveAndEnabled; }
@@ -43,26 +33,16 @@ namespace UnityEngine.EventSystems
 
 		internal EventSystem currentInputModule { get; private set; }
 		public bool used { get; private set; }
-		public GameObject selectedObject { get; set; }
 		public void Use() { used = true; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton
-		{
-			Left = 0,
-			Right = 1,
-			Middle = 2
-		}
-
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public Vector2 delta { get; set; }
-		public InputButton button { get; set; }
 		public int clickCount { get; set; }
 		public float clickTime { get; set; }
 		public bool eligibleForClick { get; set; }
@@ -76,11 +56,6 @@ namespace UnityEngine.EventSystems
 		internal static readonly Dictionary<GameObject, PointerEventData> s_Presses = new Dictionary<GameObject, PointerEventData>();
 
 		public static EventSystem current { get; set; }
-
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-		public bool IsPointerOverGameObject() { return s_Presses.Count > 0; }
-		public bool IsPointerOverGameObject(int pointerId) { return s_Presses.Count > 0; }
 
 		protected virtual void OnEnable()
 		{

@@ -59,7 +59,6 @@ namespace UnityEngine
 		private static HashSet<object> s_UpNow = new HashSet<object>();
 
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
 
 		#region Host side
 
@@ -176,7 +175,5 @@ namespace UnityEngine
 		public static bool GetButton(string buttonName) { return s_HeldNow.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return s_DownNow.Contains(buttonName); }
 		public static bool GetButtonUp(string buttonName) { return s_UpNow.Contains(buttonName); }
-		public static bool anyKey { get { return s_HeldNow.Count > 0; } }
-		public static bool anyKeyDown { get { return s_DownNow.Count > 0; } }
 	}
 }

@@ -15,10 +15,7 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return Engine.s_UnscaledDeltaTime; } }
 		public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)(Engine.s_Time - Engine.s_LevelLoadTime); } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get { return Engine.s_FrameCount; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		public static float timeScale
 		{
@@ -145,7 +142,6 @@ namespace UnityEngine
 		internal static double s_Time;
 		internal static double s_FixedTime;
 		internal static double s_UnscaledTime;
-		internal static double s_LevelLoadTime;
 		internal static float s_DeltaTime;
 		internal static float s_UnscaledDeltaTime;
 		internal static float s_TimeScale = 1f;
@@ -718,7 +714,6 @@ namespace UnityEngine
 				}
 				s_LoadedLevel = index;
 				s_LoadedLevelName = name;
-				s_LevelLoadTime = s_Time;
 			}
 			s_Scenes[index].Value();
 		}
@@ -848,7 +843,7 @@ namespace UnityEngine
 			s_LoadedLevelName = "";
 			s_BuildingPrefab = 0;
 			s_FrameCount = 0;
-			s_Time = s_FixedTime = s_UnscaledTime = s_LevelLoadTime = 0;
+			s_Time = s_FixedTime = s_UnscaledTime = 0;
 			s_DeltaTime = s_UnscaledDeltaTime = 0f;
 			s_TimeScale = 1f;
 			Time.fixedDeltaTime = 0.02f;

@@ -32,8 +32,6 @@ namespace UnityEngine
 	{
 		internal bool m_Started;
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -148,19 +146,6 @@ namespace UnityEngine
 			return (T)CreateInstance(typeof(T));
 		}
 
-		public static ScriptableObject CreateInstance(string className)
-		{
-			foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(className);
-				if (t != null && typeof(ScriptableObject).IsAssignableFrom(t))
-				{
-					return CreateInstance(t);
-				}
-			}
-			return null;
-		}
-
 		internal void SendCreated()
 		{
 			Engine.Call(this, "Awake", null, false);
@@ -202,22 +187,12 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_Done;
 
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; }
-		public int priority { get; set; }
 	}
 
 	#endregion

@@ -21,19 +21,6 @@ namespace UnityEngine
 		FreezeAll = 7
 	}
 
-	public enum RigidbodyInterpolation2D
-	{
-		None = 0,
-		Interpolate = 1,
-		Extrapolate = 2
-	}
-
-	public enum CollisionDetectionMode2D
-	{
-		Discrete = 0,
-		Continuous = 1
-	}
-
 	public sealed class PhysicsMaterial2D : Object
 	{
 		public PhysicsMaterial2D() { }
@@ -60,7 +47,6 @@ namespace UnityEngine
 		internal float m_Torque;
 		internal bool m_Sleeping;
 		internal Vector2? m_MoveTarget;
-		internal float? m_RotateTarget;
 		internal Vector2 m_StepDelta;
 
 		public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(1e-4f, value); } }
@@ -72,8 +58,6 @@ namespace UnityEngine
 		public bool freezeRotation { get { return (m_Constraints & RigidbodyConstraints2D.FreezeRotation) != 0; } set { m_Constraints = value ? m_Constraints | RigidbodyConstraints2D.FreezeRotation : m_Constraints & ~RigidbodyConstraints2D.FreezeRotation; } }
 		public RigidbodyConstraints2D constraints { get { return m_Constraints; } set { m_Constraints = value; } }
 		public bool simulated { get { return m_Simulated; } set { m_Simulated = value; } }
-		public RigidbodyInterpolation2D interpolation { get; set; }
-		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
 		public Vector2 centerOfMass { get; set; }
 		public Vector2 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
@@ -125,11 +109,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode = ForceMode2D.Force)
-		{
-			AddForce(transform.TransformDirection(relativeForce), mode);
-		}
-
 		public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force)
 		{
 			AddForce(force, mode);
@@ -155,18 +134,9 @@ namespace UnityEngine
 		}
 
 		public void MovePosition(Vector2 position) { m_MoveTarget = position; }
-		public void MoveRotation(float angle) { m_RotateTarget = angle; }
 		public bool IsSleeping() { return m_Sleeping; }
-		public bool IsAwake() { return !m_Sleeping; }
 		public void Sleep() { m_Sleeping = true; }
 		public void WakeUp() { m_Sleeping = false; }
-		public Vector2 GetPoint(Vector2 point) { return transform.InverseTransformPoint(point); }
-		public Vector2 GetRelativePoint(Vector2 relativePoint) { return transform.TransformPoint(relativePoint); }
-
-		public bool IsTouching(Collider2D collider)
-		{
-			return Physics2D.s_Contacts.Values.Contains(c => (c.m_A.attachedRigidbody == this && c.m_B == collider) || (c.m_B.attachedRigidbody == this && c.m_A == collider));
-		}
 	}
 
 	#region Colliders
@@ -180,7 +150,6 @@ namespace UnityEngine
 		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
 		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
 		public PhysicsMaterial2D sharedMaterial { get { return m_Material; } set { m_Material = value; } }
-		public bool usedByEffector { get; set; }
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -227,16 +196,6 @@ namespace UnityEngine
 
 		internal bool IsLive { get { return m_Enabled && !m_Destroyed && m_GameObject.activeInHierarchy; } }
 
-		public bool OverlapPoint(Vector2 point)
-		{
-			Bounds b = bounds;
-			return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-		}
-
-		public bool IsTouching(Collider2D collider)
-		{
-			return Physics2D.s_Contacts.Values.Contains(c => (c.m_A == this && c.m_B == collider) || (c.m_B == this && c.m_A == collider));
-		}
 	}
 
 	public sealed class BoxCollider2D : Collider2D
@@ -279,18 +238,6 @@ namespace UnityEngine
 		internal override float Radius() { return m_EdgeRadius; }
 	}
 
-	public sealed class PolygonCollider2D : Collider2D
-	{
-		[SerializeField] private Vector2[] m_Points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-
-		public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = (Vector2[])value.Clone(); } }
-
-		internal override Vector2[] LocalPoints()
-		{
-			return m_Points.Length == 0 ? new[] { offset } : Array.ConvertAll(m_Points, p => p + offset);
-		}
-	}
-
 	#endregion
 
 	#region Joints
@@ -324,8 +271,6 @@ namespace UnityEngine
 
 		public Rigidbody2D connectedBody { get { return m_ConnectedBody; } set { m_ConnectedBody = value; } }
 		public bool enableCollision { get { return m_EnableCollision; } set { m_EnableCollision = value; } }
-		public float breakForce { get; set; } = Mathf.Infinity;
-		public float breakTorque { get; set; } = Mathf.Infinity;
 	}
 
 	// Pins: with no connected body the anchor is held at connectedAnchor in the world; else the connected body is carried at the anchor.
@@ -361,7 +306,6 @@ namespace UnityEngine
 		public bool useLimits { get; set; }
 		public JointMotor2D motor { get; set; }
 		public JointAngleLimits2D limits { get; set; }
-		public float jointAngle { get { return transform.eulerAngles.z; } }
 	}
 
 	public sealed class WheelJoint2D : AnchoredJoint2D
@@ -369,18 +313,6 @@ namespace UnityEngine
 		public bool useMotor { get; set; }
 		public JointMotor2D motor { get; set; }
 		public JointSuspension2D suspension { get; set; }
-	}
-
-	public sealed class SpringJoint2D : AnchoredJoint2D
-	{
-		public float distance { get; set; } = 1f;
-		public float frequency { get; set; } = 1f;
-		public float dampingRatio { get; set; }
-	}
-
-	public sealed class DistanceJoint2D : AnchoredJoint2D
-	{
-		public float distance { get; set; } = 1f;
 	}
 
 	#endregion
@@ -511,11 +443,6 @@ namespace UnityEngine
 			return hits.Length > 0 ? hits[0] : new RaycastHit2D();
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth = Mathf.Infinity)
-		{
-			return Raycast(origin, direction, distance, layerMask);
-		}
-
 		// Hits on the colliders' boxes, nearest first.
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -528,12 +455,13 @@ namespace UnityEngine
 					continue;
 				}
 				Bounds b = c.bounds;
+				Vector2 bmin = b.min, bmax = b.max;
 				float tEnter = 0f, tExit = distance;
 				Vector2 normal = -direction;
 				bool miss = false;
 				for (int axis = 0; axis < 2 && !miss; axis++)
 				{
-					float o = origin[axis], d = direction[axis], min = b.min[axis], max = b.max[axis];
+					float o = origin[axis], d = direction[axis], min = bmin[axis], max = bmax[axis];
 					if (Mathf.Abs(d) < 1e-8f)
 					{
 						miss = o < min || o > max;
@@ -566,15 +494,6 @@ namespace UnityEngine
 			return hits.ToArray();
 		}
 
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(start, end - start, (end - start).magnitude, layerMask);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-		{
-			return s_Colliders.Find(c => c.IsLive && (layerMask & (1 << c.gameObject.layer)) != 0 && c.OverlapPoint(point));
-		}
 
 		#endregion
 
@@ -722,12 +641,7 @@ namespace UnityEngine
 			{
 				body.position = start + body.m_Velocity * dt;
 			}
-			if (body.m_RotateTarget.HasValue)
-			{
-				body.rotation = body.m_RotateTarget.Value;
-				body.m_RotateTarget = null;
-			}
-			else if (body.m_AngularVelocity != 0f)
+			if (body.m_AngularVelocity != 0f)
 			{
 				body.transform.Rotate(0f, 0f, body.m_AngularVelocity * dt, Space.World);
 			}
@@ -871,20 +785,5 @@ namespace UnityEngine
 		}
 
 		#endregion
-	}
-
-	internal static class ContactExtensions
-	{
-		internal static bool Contains(this Dictionary<long, Contact>.ValueCollection values, Predicate<Contact> match)
-		{
-			foreach (Contact c in values)
-			{
-				if (match(c))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
 	}
 }

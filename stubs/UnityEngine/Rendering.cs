@@ -18,7 +18,6 @@ namespace UnityEngine
 		public bool isVisible { get { return m_IsVisible; } }
 		public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
 		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-		public int sortingLayerID { get; set; }
 
 		public Material sharedMaterial
 		{
@@ -40,9 +39,6 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = value; }
 		}
-
-		public Material[] materials { get { return new[] { material }; } }
-		public Material[] sharedMaterials { get { return new[] { m_SharedMaterial }; } }
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -126,22 +122,9 @@ namespace UnityEngine
 		[SerializeField] private bool m_UseWorldSpace = true;
 
 		public bool useWorldSpace { get { return m_UseWorldSpace; } set { m_UseWorldSpace = value; } }
-		public float startWidth { get; set; } = 1f;
-		public float endWidth { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
 
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-			set { System.Array.Resize(ref m_Positions, value); }
-		}
-
-		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetVertexCount(int count) { System.Array.Resize(ref m_Positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
 		internal override bool HasContent { get { return m_Positions.Length > 0; } }
 
@@ -193,17 +176,12 @@ namespace UnityEngine
 
 		private T Get<T>(string property, T fallback) { object v; return m_Properties.TryGetValue(property, out v) ? (T)v : fallback; }
 
-		public bool HasProperty(string property) { return m_Properties.ContainsKey(property); }
 		public void SetFloat(string property, float value) { m_Properties[property] = value; }
 		public float GetFloat(string property) { return Get(property, 0f); }
-		public void SetInt(string property, int value) { m_Properties[property] = (float)value; }
-		public int GetInt(string property) { return (int)Get(property, 0f); }
 		public void SetColor(string property, Color value) { m_Properties[property] = value; }
 		public Color GetColor(string property) { return Get(property, Color.white); }
 		public void SetTexture(string property, Texture value) { m_Properties[property] = value; }
 		public Texture GetTexture(string property) { return Get<Texture>(property, null); }
-		public void SetVector(string property, Vector4 value) { m_Properties[property] = value; }
-		public Vector4 GetVector(string property) { return Get(property, new Vector4()); }
 
 		internal override Object CloneAsset() { return new Material(this); }
 	}
@@ -211,11 +189,6 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
-	}
-
-	public class RuntimeAnimatorController : Object
-	{
 	}
 
 	// Keeps the parameters the game sets, so tests can read the animation state the code asked for.
@@ -224,8 +197,6 @@ namespace UnityEngine
 		private readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
 
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public bool applyRootMotion { get; set; }
 		public int currentStateHash { get; private set; }
 
 		public static int StringToHash(string name)
@@ -248,10 +219,6 @@ namespace UnityEngine
 		public void SetFloat(int id, float value) { m_Parameters[id] = value; }
 		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
 		public float GetFloat(int id) { return Get<float>(id); }
-		public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { m_Parameters[id] = value; }
-		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
 		public void SetTrigger(string name) { SetBool(name, true); }
 		public void SetTrigger(int id) { SetBool(id, true); }
 		public void ResetTrigger(string name) { SetBool(name, false); }
@@ -277,11 +244,6 @@ namespace UnityEngine
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 		public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
-		public float startSpeed { get; set; } = 5f;
-		public float startSize { get; set; } = 1f;
-		public Color startColor { get; set; } = Color.white;
-		public float time { get { return m_Playing ? Time.time - m_PlayTime : 0f; } }
-		public int particleCount { get { return IsAlive() ? 1 : 0; } }
 
 		internal override void EngineAwake()
 		{
@@ -303,9 +265,6 @@ namespace UnityEngine
 				return m_Playing && !m_Paused;
 			}
 		}
-
-		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !isPlaying && !m_Paused; } }
 
 		public void Play(bool withChildren = true)
 		{

@@ -55,7 +55,6 @@ namespace UnityEngine
 		public virtual int height { get { return m_Height; } set { m_Height = value; } }
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
 
 		internal Color32[] Pixels
 		{
@@ -129,16 +128,11 @@ namespace UnityEngine
 			m_Format = format;
 		}
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
-
 		public TextureFormat format { get { return m_Format; } }
-		public int mipmapCount { get { return 1; } }
 
 		#region Pixels
 
 		public Color GetPixel(int x, int y) { return Read(x, y); }
-
-		public Color GetPixelBilinear(float u, float v) { return Read((int)(u * m_Width), (int)(v * m_Height)); }
 
 		public void SetPixel(int x, int y, Color color)
 		{
@@ -189,12 +183,6 @@ namespace UnityEngine
 			m_Height = height;
 			m_Pixels = null;
 			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			m_Format = format;
-			return Resize(width, height);
 		}
 
 		// Copies from the active render texture (or the screen), whose origin is bottom-left, into this texture.
@@ -499,10 +487,6 @@ namespace UnityEngine
 				return tex;
 			}
 		}
-
-		public Texture2D textureNonReadable { get { return texture; } }
-
-		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 
 		public void Dispose() { }
 	}
