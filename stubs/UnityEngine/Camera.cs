@@ -126,14 +126,14 @@ namespace UnityEngine
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
-		// Whether world-space bounds overlap the camera's view rectangle.
-		internal bool Sees(Bounds b)
+		// The world-space box the camera sees.
+		internal Bounds ViewBounds()
 		{
 			Bounds view = new Bounds(ViewportToWorldPoint(Vector3.zero), Vector3.zero);
 			view.Encapsulate(ViewportToWorldPoint(new Vector3(1f, 1f, 0f)));
 			view.Encapsulate(ViewportToWorldPoint(new Vector3(0f, 1f, 0f)));
 			view.Encapsulate(ViewportToWorldPoint(new Vector3(1f, 0f, 0f)));
-			return b.min.x <= view.max.x && b.max.x >= view.min.x && b.min.y <= view.max.y && b.max.y >= view.min.y;
+			return view;
 		}
 
 		#endregion

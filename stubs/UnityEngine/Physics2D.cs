@@ -338,8 +338,8 @@ namespace UnityEngine
 		public ContactPoint2D[] contacts { get; internal set; }
 		public Vector2 relativeVelocity { get; internal set; }
 		public bool enabled { get { return true; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
+		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
+		public Transform transform { get { return gameObject.transform; } }
 	}
 
 	public struct RaycastHit2D
@@ -558,43 +558,79 @@ namespace UnityEngine
 				owners[i] = IsSimulated(body) ? body : null;
 			}
 
-			Bounds[] fixedBounds = new Bounds[live.Count];
-			for (int i = 0; i < live.Count; i++)
+			int n = live.Count;
+			Bounds[] bounds = new Bounds[n];
+			float[] box = new float[n * 4];
+			Dictionary<Rigidbody2D, List<int>> byBody = new Dictionary<Rigidbody2D, List<int>>();
+			for (int i = 0; i < n; i++)
 			{
-				if (owners[i] == null)
+				SetBounds(live, bounds, box, i);
+				if (owners[i] != null)
 				{
-					fixedBounds[i] = live[i].bounds;
+					List<int> list;
+					if (!byBody.TryGetValue(owners[i], out list))
+					{
+						byBody[owners[i]] = list = new List<int>();
+					}
+					list.Add(i);
 				}
 			}
 
 			Dictionary<long, Contact> current = new Dictionary<long, Contact>();
-			for (int i = 0; i < live.Count; i++)
+			foreach (KeyValuePair<Rigidbody2D, List<int>> pair in byBody)
 			{
-				if (owners[i] == null)
+				foreach (int i in pair.Value)
 				{
-					continue;
-				}
-				for (int j = 0; j < live.Count; j++)
-				{
-					if (i == j || (owners[j] != null && j < i) || owners[i] == owners[j])
+					for (int j = 0; j < n; j++)
 					{
-						continue;
-					}
-					Collider2D a = live[i], b = live[j];
-					long key = PairKey(a, b);
-					if (s_IgnoreLayers[a.gameObject.layer, b.gameObject.layer] || s_IgnorePairs.Contains(key)
-						|| (owners[j] != null && joined.Contains(PairKey(owners[i], owners[j]))))
-					{
-						continue;
-					}
-					Contact contact = Touch(a, owners[i], a.bounds, b, owners[j], owners[j] == null ? fixedBounds[j] : b.bounds);
-					if (contact != null)
-					{
+						// Boxes apart by more than the contact offset, or colliders of one body: no contact.
+						if (box[i * 4] > box[j * 4 + 2] + k_ContactOffset || box[j * 4] > box[i * 4 + 2] + k_ContactOffset
+							|| box[i * 4 + 1] > box[j * 4 + 3] + k_ContactOffset || box[j * 4 + 1] > box[i * 4 + 3] + k_ContactOffset
+							|| ReferenceEquals(owners[j], pair.Key))
+						{
+							continue;
+						}
+						Collider2D a = live[i], b = live[j];
+						long key = PairKey(a, b);
+						if (current.ContainsKey(key) || s_IgnoreLayers[a.gameObject.layer, b.gameObject.layer] || s_IgnorePairs.Contains(key)
+							|| (owners[j] != null && joined.Contains(PairKey(pair.Key, owners[j]))))
+						{
+							continue;
+						}
+						Contact contact = Touch(a, owners[i], bounds[i], b, owners[j], bounds[j]);
+						if (contact == null)
+						{
+							continue;
+						}
 						current[key] = contact;
+						if (contact.m_Separation < 0f && !contact.m_Trigger)
+						{
+							foreach (Rigidbody2D moved in new[] { owners[i], owners[j] })
+							{
+								if (moved != null)
+								{
+									foreach (int k in byBody[moved])
+									{
+										SetBounds(live, bounds, box, k);
+									}
+								}
+							}
+						}
 					}
 				}
 			}
 			SendContactMessages(current);
+		}
+
+		private static void SetBounds(List<Collider2D> live, Bounds[] bounds, float[] box, int i)
+		{
+			Bounds b = live[i].bounds;
+			Vector3 min = b.min, max = b.max;
+			bounds[i] = b;
+			box[i * 4] = min.x;
+			box[i * 4 + 1] = min.y;
+			box[i * 4 + 2] = max.x;
+			box[i * 4 + 3] = max.y;
 		}
 
 		private static void Integrate(Rigidbody2D body, float dt)
@@ -611,7 +647,7 @@ namespace UnityEngine
 				Vector2 accel = gravity * body.gravityScale + body.m_Force / body.mass;
 				body.m_Velocity += accel * dt;
 				body.m_Velocity *= 1f / (1f + body.drag * dt);
-				float inertia = body.inertia;
+				float inertia = body.m_Torque != 0f ? body.inertia : 0f;
 				if (inertia > 0f)
 				{
 					body.m_AngularVelocity += body.m_Torque / inertia * Mathf.Rad2Deg * dt;

@@ -48,6 +48,7 @@ namespace UnityEngine
 		internal static void UpdateVisibility()
 		{
 			List<Camera> cameras = Camera.s_All.FindAll(c => c.isActiveAndEnabled);
+			Bounds[] views = cameras.ConvertAll(c => c.ViewBounds()).ToArray();
 			foreach (Renderer r in s_All.ToArray())
 			{
 				if (r.m_Destroyed)
@@ -60,7 +61,11 @@ namespace UnityEngine
 				{
 					Bounds b = r.bounds;
 					int layerBit = 1 << r.gameObject.layer;
-					visible = cameras.Exists(c => (c.cullingMask & layerBit) != 0 && c.Sees(b));
+					for (int i = 0; i < views.Length && !visible; i++)
+					{
+						Vector3 min = views[i].min, max = views[i].max;
+						visible = (cameras[i].cullingMask & layerBit) != 0 && b.min.x <= max.x && b.max.x >= min.x && b.min.y <= max.y && b.max.y >= min.y;
+					}
 				}
 				if (visible != r.m_IsVisible)
 				{
