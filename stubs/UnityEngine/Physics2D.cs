@@ -526,7 +526,7 @@ namespace UnityEngine
 			return body != null && !body.m_Destroyed && body.simulated && body.gameObject.activeInHierarchy;
 		}
 
-		// One physics step: integrate bodies, apply joints, separate overlapping boxes, then send the contact messages.
+		// One physics step: integrate bodies, apply joints, separate overlapping boxes, re-apply joints, then send the contact messages.
 		internal static void Simulate(float dt)
 		{
 			Rigidbody2D[] bodies = s_Bodies.FindAll(IsSimulated).ToArray();
@@ -534,6 +534,7 @@ namespace UnityEngine
 			{
 				Integrate(body, dt);
 			}
+			List<KeyValuePair<AnchoredJoint2D, Rigidbody2D>> joints = new List<KeyValuePair<AnchoredJoint2D, Rigidbody2D>>();
 			HashSet<long> joined = new HashSet<long>();
 			foreach (Rigidbody2D body in bodies)
 			{
@@ -541,7 +542,7 @@ namespace UnityEngine
 				{
 					if (joint.isActiveAndEnabled)
 					{
-						joint.Apply(body);
+						joints.Add(new KeyValuePair<AnchoredJoint2D, Rigidbody2D>(joint, body));
 						if (joint.connectedBody != null && !joint.enableCollision)
 						{
 							joined.Add(PairKey(body, joint.connectedBody));
@@ -549,6 +550,7 @@ namespace UnityEngine
 					}
 				}
 			}
+			ApplyJoints(joints);
 
 			List<Collider2D> live = s_Colliders.FindAll(c => c.IsLive);
 			Rigidbody2D[] owners = new Rigidbody2D[live.Count];
@@ -619,7 +621,16 @@ namespace UnityEngine
 					}
 				}
 			}
+			ApplyJoints(joints);
 			SendContactMessages(current);
+		}
+
+		private static void ApplyJoints(List<KeyValuePair<AnchoredJoint2D, Rigidbody2D>> joints)
+		{
+			foreach (KeyValuePair<AnchoredJoint2D, Rigidbody2D> pair in joints)
+			{
+				pair.Key.Apply(pair.Value);
+			}
 		}
 
 		private static void SetBounds(List<Collider2D> live, Bounds[] bounds, float[] box, int i)
