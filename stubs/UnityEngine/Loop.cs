@@ -853,6 +853,7 @@ namespace UnityEngine
 			Resources.s_Registered.Clear();
 			PlayerPrefs.s_Data = null;
 			RenderTexture.active = null;
+			RenderTexture.s_Screen = null;
 		}
 
 		#endregion

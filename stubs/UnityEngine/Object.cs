@@ -527,7 +527,7 @@ namespace UnityEngine
 
 			foreach (Object o in remap.Values)
 			{
-				if (o is GameObject)
+				if (o is GameObject && !root.m_IsAsset)
 				{
 					Engine.RegisterObject((GameObject)o);
 				}
@@ -541,7 +541,7 @@ namespace UnityEngine
 
 		private static GameObject CloneStructure(GameObject src, Dictionary<Object, Object> remap, List<Component> sources)
 		{
-			GameObject dst = GameObject.CreateBare(src.name, src.transform.GetType(), false);
+			GameObject dst = GameObject.CreateBare(src.name, src.transform.GetType(), Engine.s_BuildingPrefab > 0);
 			dst.m_ActiveSelf = src.m_ActiveSelf;
 			dst.tag = src.tag;
 			dst.layer = src.layer;
