@@ -280,6 +280,8 @@ public class GameManager : MonoSingleton<GameManager>
 	{
 		m_Player = player;
 		m_Player.SetAsPlayer(true);
+		// The followers read the lead's snapshot before its own Update fills it in.
+		m_Player.InputData.Position = m_Player.transform.localPosition;
 		m_Player.EnableGroundCollision();
 		m_Player.EnableBodyCollision();
 		m_Player.GetComponent<Rigidbody2D>().isKinematic = false;
@@ -454,7 +456,7 @@ public class GameManager : MonoSingleton<GameManager>
 	//_____________________________________________________
 	private bool IsPlayerCollider(Collider2D collider)
 	{
-		return m_Player != null && collider.transform.IsChildOf(m_Player.transform);
+		return collider.GetComponentInParent<PlayerController>() == m_Player;
 	}
 	#endregion
 
