@@ -64,10 +64,7 @@ namespace UnityEngine
 		// An editor platform, so the game reads streaming assets from dataPath/StreamingAssets.
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static bool isEditor { get { return true; } }
-		public static bool isPlaying { get { return true; } }
 		public static string productName { get { return "Game"; } }
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		#region Scenes
 

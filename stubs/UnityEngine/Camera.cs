@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static int height { get { return s_Height; } }
 		public static float dpi { get { return s_Dpi; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; }
 	}
 
 	public sealed class Camera : Behaviour
@@ -60,16 +59,12 @@ namespace UnityEngine
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 		public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
 		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 
 		public float aspect
 		{
 			get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0f ? pixelWidth / pixelHeight : 1f); }
 			set { m_Aspect = value; }
 		}
-
-		public void ResetAspect() { m_Aspect = -1f; }
 
 		public Rect pixelRect
 		{
@@ -89,7 +84,6 @@ namespace UnityEngine
 			get { return s_All.Find(c => c.isActiveAndEnabled && c.CompareTag("MainCamera")); }
 		}
 
-		public static Camera[] allCameras { get { return s_All.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
 
 		#endregion
 

@@ -43,12 +43,8 @@ namespace UnityEngine.EventSystems
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public int clickCount { get; set; }
-		public float clickTime { get; set; }
 		public bool eligibleForClick { get; set; }
-		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
-		public GameObject rawPointerPress { get; set; }
 	}
 
 	public class EventSystem : UIBehaviour
@@ -117,10 +113,6 @@ namespace UnityEngine.EventSystems
 			PointerEventData data = new PointerEventData(current);
 			data.position = data.pressPosition = ScreenPosition(go);
 			data.eligibleForClick = true;
-			data.clickTime = Time.unscaledTime;
-			data.clickCount = 1;
-			data.rawPointerPress = go;
-			data.pointerEnter = go;
 			GameObject target = GetEventHandler<IPointerDownHandler>(go);
 			Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
 			data.pointerPress = target ?? GetEventHandler<IPointerClickHandler>(go);

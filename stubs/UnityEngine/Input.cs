@@ -31,10 +31,8 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -58,7 +56,6 @@ namespace UnityEngine
 		private static HashSet<object> s_DownNow = new HashSet<object>();
 		private static HashSet<object> s_UpNow = new HashSet<object>();
 
-		public static bool multiTouchEnabled { get; set; } = true;
 
 		#region Host side
 
@@ -132,10 +129,8 @@ namespace UnityEngine
 				Touch t = new Touch();
 				t.fingerId = f.m_Id;
 				t.position = f.m_Position;
-				t.rawPosition = f.m_Position;
 				t.deltaPosition = f.m_New ? Vector2.zero : f.m_Position - f.m_Reported;
 				t.deltaTime = Time.unscaledDeltaTime;
-				t.tapCount = 1;
 				if (f.m_New)
 				{
 					t.phase = TouchPhase.Began;

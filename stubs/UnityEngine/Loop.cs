@@ -10,10 +10,8 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)(Engine.s_InFixedStep ? Engine.s_FixedTime : Engine.s_Time); } }
 		public static float deltaTime { get { return Engine.s_InFixedStep ? fixedDeltaTime : Engine.s_DeltaTime; } }
-		public static float fixedTime { get { return (float)Engine.s_FixedTime; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float unscaledDeltaTime { get { return Engine.s_UnscaledDeltaTime; } }
-		public static float unscaledTime { get { return (float)Engine.s_UnscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)Engine.s_UnscaledTime; } }
 		public static int frameCount { get { return Engine.s_FrameCount; } }
 

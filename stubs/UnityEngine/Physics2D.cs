@@ -33,8 +33,6 @@ namespace UnityEngine
 	public sealed class Rigidbody2D : Component
 	{
 		[SerializeField] private float m_Mass = 1f;
-		[SerializeField] private float m_LinearDrag;
-		[SerializeField] private float m_AngularDrag = 0.05f;
 		[SerializeField] private float m_GravityScale = 1f;
 		[SerializeField] private bool m_IsKinematic;
 		[SerializeField] private bool m_FixedAngle;
@@ -50,8 +48,6 @@ namespace UnityEngine
 		internal Vector2 m_StepDelta;
 
 		public float mass { get { return m_Mass; } set { m_Mass = Mathf.Max(1e-4f, value); } }
-		public float drag { get { return m_LinearDrag; } set { m_LinearDrag = value; } }
-		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
 		public float gravityScale { get { return m_GravityScale; } set { m_GravityScale = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
 		public bool fixedAngle { get { return m_FixedAngle; } set { m_FixedAngle = value; } }
@@ -223,31 +219,18 @@ namespace UnityEngine
 	public sealed class EdgeCollider2D : Collider2D
 	{
 		[SerializeField] private Vector2[] m_Points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-		[SerializeField] private float m_EdgeRadius;
 
 		public Vector2[] points { get { return (Vector2[])m_Points.Clone(); } set { m_Points = (Vector2[])value.Clone(); } }
-		public int pointCount { get { return m_Points.Length; } }
-		public int edgeCount { get { return Mathf.Max(0, m_Points.Length - 1); } }
-		public float edgeRadius { get { return m_EdgeRadius; } set { m_EdgeRadius = value; } }
 
 		internal override Vector2[] LocalPoints()
 		{
 			return m_Points.Length == 0 ? new[] { offset } : Array.ConvertAll(m_Points, p => p + offset);
 		}
-
-		internal override float Radius() { return m_EdgeRadius; }
 	}
 
 	#endregion
 
 	#region Joints
-
-	[Serializable]
-	public struct JointMotor2D
-	{
-		public float motorSpeed { get; set; }
-		public float maxMotorTorque { get; set; }
-	}
 
 	[Serializable]
 	public struct JointAngleLimits2D
@@ -281,7 +264,6 @@ namespace UnityEngine
 
 		public Vector2 anchor { get { return m_Anchor; } set { m_Anchor = value; } }
 		public Vector2 connectedAnchor { get { return m_ConnectedAnchor; } set { m_ConnectedAnchor = value; } }
-		public bool autoConfigureConnectedAnchor { get; set; }
 
 		internal void Apply(Rigidbody2D body)
 		{
@@ -302,16 +284,11 @@ namespace UnityEngine
 
 	public sealed class HingeJoint2D : AnchoredJoint2D
 	{
-		public bool useMotor { get; set; }
-		public bool useLimits { get; set; }
-		public JointMotor2D motor { get; set; }
 		public JointAngleLimits2D limits { get; set; }
 	}
 
 	public sealed class WheelJoint2D : AnchoredJoint2D
 	{
-		public bool useMotor { get; set; }
-		public JointMotor2D motor { get; set; }
 		public JointSuspension2D suspension { get; set; }
 	}
 
@@ -344,7 +321,6 @@ namespace UnityEngine
 
 	public struct RaycastHit2D
 	{
-		public Vector2 centroid { get; internal set; }
 		public Vector2 point { get; internal set; }
 		public Vector2 normal { get; internal set; }
 		public float distance { get; internal set; }
@@ -373,7 +349,6 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 		private const float k_ContactOffset = 0.01f;
 
 		internal static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
@@ -384,7 +359,6 @@ namespace UnityEngine
 
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 		public static bool queriesHitTriggers { get; set; } = true;
-		public static bool queriesStartInColliders { get; set; } = true;
 
 		internal static void Reset()
 		{
@@ -477,7 +451,7 @@ namespace UnityEngine
 					tExit = Mathf.Min(tExit, far);
 					miss = tEnter > tExit;
 				}
-				if (miss || (tEnter == 0f && !queriesStartInColliders && b.Contains(new Vector3(origin.x, origin.y, b.center.z))))
+				if (miss)
 				{
 					continue;
 				}
@@ -485,7 +459,6 @@ namespace UnityEngine
 				hit.collider = c;
 				hit.distance = tEnter;
 				hit.point = origin + direction * tEnter;
-				hit.centroid = hit.point;
 				hit.normal = normal;
 				hit.fraction = float.IsInfinity(distance) ? 0f : tEnter / distance;
 				hits.Add(hit);
@@ -657,13 +630,11 @@ namespace UnityEngine
 			{
 				Vector2 accel = gravity * body.gravityScale + body.m_Force / body.mass;
 				body.m_Velocity += accel * dt;
-				body.m_Velocity *= 1f / (1f + body.drag * dt);
 				float inertia = body.m_Torque != 0f ? body.inertia : 0f;
 				if (inertia > 0f)
 				{
 					body.m_AngularVelocity += body.m_Torque / inertia * Mathf.Rad2Deg * dt;
 				}
-				body.m_AngularVelocity *= 1f / (1f + body.angularDrag * dt);
 			}
 			body.m_Force = Vector2.zero;
 			body.m_Torque = 0f;

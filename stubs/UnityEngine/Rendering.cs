@@ -226,8 +226,6 @@ namespace UnityEngine
 		public float GetFloat(int id) { return Get<float>(id); }
 		public void SetTrigger(string name) { SetBool(name, true); }
 		public void SetTrigger(int id) { SetBool(id, true); }
-		public void ResetTrigger(string name) { SetBool(name, false); }
-		public void ResetTrigger(int id) { SetBool(id, false); }
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentStateHash = StringToHash(stateName); }
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) { currentStateHash = stateNameHash; }
 	}

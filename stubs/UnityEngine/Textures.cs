@@ -142,33 +142,9 @@ namespace UnityEngine
 			}
 		}
 
-		public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
+		public Color[] GetPixels() { return Array.ConvertAll(Pixels, c => (Color)c); }
 
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] result = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-			{
-				for (int i = 0; i < blockWidth; i++)
-				{
-					result[j * blockWidth + i] = Pixels[(y + j) * m_Width + x + i];
-				}
-			}
-			return result;
-		}
-
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
-
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-			{
-				for (int i = 0; i < blockWidth; i++)
-				{
-					Pixels[(y + j) * m_Width + x + i] = colors[j * blockWidth + i];
-				}
-			}
-		}
+		public void SetPixels(Color[] colors) { SetPixels32(Array.ConvertAll(colors, c => (Color32)c)); }
 
 		public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
 
@@ -329,7 +305,6 @@ namespace UnityEngine
 
 		public bool Create() { return Pixels != null; }
 		public void Release() { m_Pixels = null; }
-		public bool IsCreated() { return m_Pixels != null; }
 		public void DiscardContents() { }
 
 		internal void Fill(Color color, Rect area)
@@ -385,7 +360,6 @@ namespace UnityEngine
 
 		public Texture2D texture { get { return m_Texture; } }
 		public Rect rect { get { return m_Rect; } }
-		public Rect textureRect { get { return m_Rect; } }
 		public Vector2 pivot { get { return m_Pivot; } }
 		public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 

@@ -70,19 +70,14 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private Color m_Color = Color.white;
 		[SerializeField] private Material m_Material;
-		[SerializeField] private bool m_RaycastTarget = true;
 
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
 		public virtual Material material { get { return m_Material; } set { m_Material = value; } }
-		public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public virtual Texture mainTexture { get { return null; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>(); } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
-		// No tween: the target alpha or colour is set at once.
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
-		public virtual void SetNativeSize() { }
 	}
 
 	public abstract class MaskableGraphic : Graphic
@@ -102,22 +97,11 @@ namespace UnityEngine.UI
 		[SerializeField] private Sprite m_Sprite;
 		[SerializeField] private Type m_Type;
 		[SerializeField] private float m_FillAmount = 1f;
-		[SerializeField] private bool m_PreserveAspect;
 
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get; set; }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
 		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-		public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
 		public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
-
-		public override void SetNativeSize()
-		{
-			if (m_Sprite != null)
-			{
-				rectTransform.sizeDelta = m_Sprite.rect.size;
-			}
-		}
 	}
 
 	public class RawImage : MaskableGraphic
@@ -141,11 +125,8 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		[SerializeField] private bool m_Interactable = true;
-		[SerializeField] private Graphic m_TargetGraphic;
 
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-		public bool IsInteractable() { return m_Interactable; }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
