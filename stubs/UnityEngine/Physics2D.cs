@@ -80,12 +80,6 @@ namespace UnityEngine
 			set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		}
 
-		public float rotation
-		{
-			get { return transform.eulerAngles.z; }
-			set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); }
-		}
-
 		internal bool IsDynamic { get { return !m_IsKinematic; } }
 
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
