@@ -398,6 +398,12 @@ namespace UnityEngine
 		}
 
 
+		public bool Intersects(Bounds o)
+		{
+			Vector3 a = min, b = max, oa = o.min, ob = o.max;
+			return a.x <= ob.x && b.x >= oa.x && a.y <= ob.y && b.y >= oa.y && a.z <= ob.z && b.z >= oa.z;
+		}
+
 		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", m_Center, m_Extents); }
 	}
 

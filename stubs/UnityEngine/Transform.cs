@@ -187,6 +187,18 @@ namespace UnityEngine
 			return t;
 		}
 
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; t != null; t = t.m_Parent)
+			{
+				if (t == p)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		// AddComponent<RectTransform> on a plain object swaps its Transform for a RectTransform, as Unity does.
 		internal RectTransform ToRectTransform()
 		{
