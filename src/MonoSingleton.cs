@@ -47,6 +47,10 @@ public class MonoSingleton< T > : MonoBehaviour where T : MonoBehaviour
 		{	
 			Destroy( );
 		}
+	}
+
+	void OnApplicationQuit( )
+	{
 		applicationIsQuitting = true;
 	}
 	
