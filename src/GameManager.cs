@@ -175,6 +175,7 @@ public class GameManager : MonoSingleton<GameManager>
 		MonoSingleton<GUIManager>.Instance.LoadInMenu(GUIManager.Menus.ingame);
 		MonoSingleton<GUIManager>.Instance.ShowMenu(GUIManager.Menus.ingame);
 		m_Boost.Reset();
+		m_Input.IsEnabled = true;
 
 		m_Trumper.OnGameStarted();
 		m_FloorManager.SetRunning(true);
@@ -525,6 +526,8 @@ public class GameManager : MonoSingleton<GameManager>
 	//_____________________________________________________
 	private void OnMiniGameComplete(PlayerController player, bool bWon)
 	{
+		// A mini game lost on time leaves the input off.
+		m_Input.IsEnabled = true;
 		EventManager.SendGameEvent(EGameEventId.PCGEnabled);
 	}
 
