@@ -526,7 +526,7 @@ public class GameManager : MonoSingleton<GameManager>
 	//_____________________________________________________
 	private void OnMiniGameComplete(PlayerController player, bool bWon)
 	{
-		// A mini game lost on time leaves the input off.
+		// The mini game takes the input away when the answer comes too late; the run gives it back
 		m_Input.IsEnabled = true;
 		EventManager.SendGameEvent(EGameEventId.PCGEnabled);
 	}
