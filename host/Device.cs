@@ -120,7 +120,7 @@ public static class Device
 		TextWriter log = EngineHost.Log;
 		foreach (Canvas canvas in UnityEngine.Object.FindObjectsOfType<Canvas>())
 		{
-			StringBuilder line = new StringBuilder("[screen] menu " + canvas.name + ":");
+			StringBuilder line = new StringBuilder();
 			foreach (Text text in canvas.GetComponentsInChildren<Text>())
 			{
 				if (text.enabled && !string.IsNullOrEmpty(text.text))
@@ -135,7 +135,10 @@ public static class Device
 					line.Append(" [" + image.name + ": " + image.sprite.name + "]");
 				}
 			}
-			log.WriteLine(line.ToString());
+			if (line.Length > 0)
+			{
+				log.WriteLine("[screen] menu " + Label(canvas.transform) + ":" + line);
+			}
 		}
 
 		Handler_IngameMenu hud = GUIManager.Instance.HandlerInGame;
@@ -155,8 +158,16 @@ public static class Device
 			.GroupBy(r => r.sortingLayerName);
 		foreach (var layer in seen)
 		{
-			log.WriteLine("[screen]   " + layer.Key + ": " + string.Join(", ", layer.Select(r => r.name + "@" + F(r.bounds.center.x) + "," + F(r.bounds.center.y))));
+			log.WriteLine("[screen]   " + layer.Key + ": " + string.Join(", ", layer.Select(r => Label(r.transform) + "@" + F(r.bounds.center.x) + "," + F(r.bounds.center.y))));
 		}
+	}
+
+	//_____________________________________________________
+	// The object's name, after its top parent's when it has one, without "(Clone)".
+	private static string Label(Transform t)
+	{
+		Transform root = t.root;
+		return (root == t ? t.name : root.name + "/" + t.name).Replace("(Clone)", "");
 	}
 
 	//_____________________________________________________
