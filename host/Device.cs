@@ -100,11 +100,12 @@ public static class Device
 	private static void Gesture(Vector2 fv2Move)
 	{
 		Vector2 fv2Start = new Vector2(UnityEngine.Screen.width * 0.5f, UnityEngine.Screen.height * 0.5f);
+		int nFrames = fv2Move == Vector2.zero ? 1 : SWIPE_FRAMES;
 		EngineHost.TouchDown(FINGER, fv2Start);
 		EngineHost.Step();
-		for (int i = 1; i <= SWIPE_FRAMES; i++)
+		for (int i = 1; i <= nFrames; i++)
 		{
-			EngineHost.TouchMove(FINGER, fv2Start + fv2Move * ((float)i / SWIPE_FRAMES));
+			EngineHost.TouchMove(FINGER, fv2Start + fv2Move * ((float)i / nFrames));
 			EngineHost.Step();
 		}
 		EngineHost.TouchUp(FINGER);
