@@ -159,7 +159,7 @@ public static class Device
 			.GroupBy(r => r.sortingLayerName);
 		foreach (var layer in seen)
 		{
-			log.WriteLine("[screen]   " + layer.Key + ": " + string.Join(", ", layer.Select(r => Label(r.transform) + "@" + F(r.bounds.center.x) + "," + F(r.bounds.center.y))));
+			log.WriteLine("[screen]   " + layer.Key + ": " + string.Join(", ", layer.Select(r => Label(r.transform) + (r.sprite.name == r.name ? "" : ":" + r.sprite.name) + "@" + F(r.bounds.center.x) + "," + F(r.bounds.center.y))));
 		}
 	}
 
