@@ -152,9 +152,8 @@ public static class Device
 		Vector3 fv3Min = camera.ViewportToWorldPoint(Vector3.zero);
 		Vector3 fv3Max = camera.ViewportToWorldPoint(Vector3.one);
 		log.WriteLine("[screen] view x " + F(fv3Min.x) + ".." + F(fv3Max.x) + ", y " + F(fv3Min.y) + ".." + F(fv3Max.y) + ":");
-		Bounds view = new Bounds((fv3Min + fv3Max) * 0.5f, new Vector3(fv3Max.x - fv3Min.x, fv3Max.y - fv3Min.y, 1e6f));
 		var seen = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>()
-			.Where(r => r.enabled && r.sprite != null && r.bounds.Intersects(view))
+			.Where(r => r.enabled && r.sprite != null && r.bounds.max.x >= fv3Min.x && r.bounds.min.x <= fv3Max.x && r.bounds.max.y >= fv3Min.y && r.bounds.min.y <= fv3Max.y)
 			.OrderBy(r => r.sortingLayerName).ThenBy(r => r.bounds.center.x)
 			.GroupBy(r => r.sortingLayerName);
 		foreach (var layer in seen)
