@@ -65,7 +65,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		private static Vector3 Inverse(Vector3 s)
 		{
@@ -186,6 +185,18 @@ namespace UnityEngine
 				}
 			}
 			return t;
+		}
+
+		public bool IsChildOf(Transform p)
+		{
+			for (Transform t = this; t != null; t = t.m_Parent)
+			{
+				if (t == p)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		// AddComponent<RectTransform> on a plain object swaps its Transform for a RectTransform, as Unity does.
