@@ -14,6 +14,7 @@ public static class Device
 	private const int FINGER = 0;
 	private const int SWIPE_FRAMES = 4;
 	private const float SWIPE_LENGTH = 1.5f;	// times the game's threshold
+	private static readonly string[] ANIMATIONS = { "Jumping", "Falling", "Ducking", "Sprinting" };
 
 	//_____________________________________________________
 	// Each line: "<seconds since start> <action>", actions: press <object>, tap, swipe up|down|right,
@@ -158,8 +159,22 @@ public static class Device
 			.GroupBy(r => r.sortingLayerName);
 		foreach (var layer in seen)
 		{
-			log.WriteLine("[screen]   " + layer.Key + ": " + string.Join(", ", layer.Select(r => Label(r.transform) + (r.sprite.name == r.name ? "" : ":" + r.sprite.name) + "@" + F(r.bounds.center.x) + "," + F(r.bounds.center.y))));
+			log.WriteLine("[screen]   " + layer.Key + ": " + string.Join(", ", layer.Select(r => Label(r.transform) + (r.sprite.name == r.name ? "" : ":" + r.sprite.name) + Animation(r) + "@" + F(r.bounds.center.x) + "," + F(r.bounds.center.y))));
 		}
+	}
+
+	//_____________________________________________________
+	// The animation a sprite's animator plays, from the flags the game sets on it (the states of the
+	// sheep's animator controller), e.g. "(jumping)".
+	private static string Animation(SpriteRenderer r)
+	{
+		Animator animator = r.GetComponent<Animator>();
+		if (animator == null)
+		{
+			return "";
+		}
+		string[] states = ANIMATIONS.Where(state => animator.GetBool("Is" + state)).ToArray();
+		return states.Length == 0 ? "" : "(" + string.Join(",", states).ToLowerInvariant() + ")";
 	}
 
 	//_____________________________________________________
