@@ -525,6 +525,8 @@ public class GameManager : MonoSingleton<GameManager>
 	//_____________________________________________________
 	private void OnMiniGameComplete(PlayerController player, bool bWon)
 	{
+		// The mini game takes the input away when the answer comes too late; the run gives it back
+		m_Input.IsEnabled = true;
 		EventManager.SendGameEvent(EGameEventId.PCGEnabled);
 	}
 
