@@ -1,8 +1,6 @@
 // The game's start: sets the project's settings, builds the scene from data/ and runs its frames with a
 // device's input read from a file (or standard input), one timed line each, until the input ends.
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 using UnityEngine;
@@ -10,45 +8,38 @@ using UnityEngine;
 public static class Program
 {
 	private const string SCENE_NAME = "Main";
-
-	private static string s_DataPath;
+	private const int SEED = 1;	// a fixed seed, so an input file plays the same every time
 
 	//_____________________________________________________
 	public static int Main(string[] args)
 	{
 		string strInput = null;
-		string strPersistent = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
-		int nSeed = 1;
+		string strPersistent = null;
 		for (int i = 0; i < args.Length; i++)
 		{
-			switch (args[i])
+			if (args[i] == "--data-dir")
 			{
-				case "--seed":
-					nSeed = int.Parse(args[++i]);
-					break;
-				case "--data-dir":
-					strPersistent = args[++i];
-					break;
-				default:
-					strInput = args[i];
-					break;
+				strPersistent = args[++i];
+			}
+			else
+			{
+				strInput = args[i];
 			}
 		}
-		if (string.IsNullOrEmpty(strPersistent))
+		if (strPersistent == null)
 		{
 			strPersistent = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "runner");
 		}
-		s_DataPath = FindDataPath();
+		string strDataPath = FindDataPath();
 		TextReader input = (strInput == null || strInput == "-") ? Console.In : new StreamReader(strInput);
 
 		EngineHost.Reset();
-		EngineHost.Log = Console.Out;
-		ApplySettings(SceneBuilder.Load(Path.Combine(s_DataPath, "settings.json")));
-		EngineHost.DataPath = s_DataPath;
+		ApplySettings(SceneBuilder.Load(Path.Combine(strDataPath, "settings.json")));
+		EngineHost.DataPath = strDataPath;
 		EngineHost.PersistentDataPath = strPersistent;
-		UnityEngine.Random.InitState(nSeed);
+		UnityEngine.Random.InitState(SEED);
 
-		JsonElement scene = SceneBuilder.Load(Path.Combine(s_DataPath, "scene.json"));
+		JsonElement scene = SceneBuilder.Load(Path.Combine(strDataPath, "scene.json"));
 		EngineHost.RegisterScene(SCENE_NAME, () => SceneBuilder.Build(scene));
 		EngineHost.LoadScene(SCENE_NAME);
 
