@@ -25,7 +25,6 @@ public class GameManager : MonoSingleton<GameManager>
 						private InputHandler		m_Input;
 						private Boost				m_Boost;
 						private TrumperController	m_Trumper;
-						private Vector3				m_fv3TrumperStartPosition;
 						private MiniGame			m_MiniGame;
 
 						private List<PlayerController>	m_SheepList	= new List<PlayerController>();
@@ -90,7 +89,6 @@ public class GameManager : MonoSingleton<GameManager>
 		ReturnFlockToPen();
 
 		m_Trumper = ((GameObject)Instantiate(m_GameRefs.TrumperPrefab)).GetComponent<TrumperController>();
-		m_fv3TrumperStartPosition = m_Trumper.transform.localPosition;
 
 		m_MiniGame = ((GameObject)Instantiate(m_GameRefs.MiniGamePrefab)).GetComponent<MiniGame>();
 
@@ -148,8 +146,9 @@ public class GameManager : MonoSingleton<GameManager>
 			MonoSingleton<ScoreManager>.Instance.OnGameRestart();
 			ReturnFlockToPen();
 
-			m_Trumper.transform.localPosition = m_fv3TrumperStartPosition;
-			m_Trumper.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+			// A fresh trumper, parked as at launch: the last round's keeps driving at its last speed.
+			Destroy(m_Trumper.gameObject);
+			m_Trumper = ((GameObject)Instantiate(m_GameRefs.TrumperPrefab)).GetComponent<TrumperController>();
 		}
 
 		m_FloorManager.BeginStartSequence(m_bIsRoundPlayed, m_Trumper.gameObject);
@@ -180,13 +179,14 @@ public class GameManager : MonoSingleton<GameManager>
 		m_FloorManager.SetRunning(true);
 		m_PCGManager.SetPCGStats(0);
 		m_PCGManager.InitialiseLevel();
-		EventManager.SendGameEvent(EGameEventId.PCGEnabled);
 		MonoSingleton<ScoreManager>.Instance.SetRaceStart(m_Player.transform.position);
 
 		m_MiniGame.InitialiseCallbacks(OnMiniGameTimerExpired, OnMiniGameComplete);
 		m_MiniGame.ResetMiniGameCount();
+		// The tutorial's road holds only its set pieces: generation starts once it is complete.
 		if (MonoSingleton<TutorialManager>.Instance.IsTutorialComplete())
 		{
+			EventManager.SendGameEvent(EGameEventId.PCGEnabled);
 			m_MiniGame.StartMiniGameTimer(m_GameStats.MiniGameTimer);
 		}
 		else
@@ -491,7 +491,7 @@ public class GameManager : MonoSingleton<GameManager>
 				{
 					m_MiniGame.StartMiniGame(PlayerToTrack);
 				}
-				else if (!m_MiniGame.IsRunning)
+				else if (!m_MiniGame.IsRunning && MonoSingleton<TutorialManager>.Instance.IsTutorialComplete())
 				{
 					EventManager.SendGameEvent(EGameEventId.PCGEnabled);
 				}
