@@ -13,6 +13,7 @@ public static class Device
 {
 	private const int FINGER = 0;
 	private const int SWIPE_FRAMES = 4;
+	private const int PRESS_FRAMES = 6;	// a finger rests on a button for a tenth of a second
 	private const float SWIPE_LENGTH = 1.5f;	// times the game's threshold
 	private static readonly string[] ANIMATIONS = { "Jumping", "Falling", "Ducking", "Sprinting" };
 
@@ -70,7 +71,12 @@ public static class Device
 			EngineHost.Log.WriteLine("[device] nothing called '" + strName + "' on screen");
 			return;
 		}
-		EngineHost.Press(go);
+		EngineHost.PointerDown(go);
+		for (int i = 0; i < PRESS_FRAMES; i++)
+		{
+			EngineHost.Step();
+		}
+		EngineHost.PointerUp(go);
 		EngineHost.Step();
 	}
 
@@ -134,7 +140,8 @@ public static class Device
 			{
 				if (image.enabled && image.sprite != null)
 				{
-					line.Append(" [" + image.name + ": " + image.sprite.name + "]");
+					float fScale = image.transform.localScale.x;
+					line.Append(" [" + image.name + ": " + image.sprite.name + (Mathf.Abs(fScale - 1f) < 0.005f ? "" : " x" + fScale.ToString("0.00", CultureInfo.InvariantCulture)) + "]");
 				}
 			}
 			if (line.Length > 0)
@@ -152,7 +159,8 @@ public static class Device
 		Camera camera = Camera.main;
 		Vector3 fv3Min = camera.ViewportToWorldPoint(Vector3.zero);
 		Vector3 fv3Max = camera.ViewportToWorldPoint(Vector3.one);
-		log.WriteLine("[screen] view x " + F(fv3Min.x) + ".." + F(fv3Max.x) + ", y " + F(fv3Min.y) + ".." + F(fv3Max.y) + ":");
+		float fTilt = camera.transform.eulerAngles.z > 180f ? camera.transform.eulerAngles.z - 360f : camera.transform.eulerAngles.z;
+		log.WriteLine("[screen] view x " + F(fv3Min.x) + ".." + F(fv3Max.x) + ", y " + F(fv3Min.y) + ".." + F(fv3Max.y) + (Mathf.Abs(fTilt) < 0.05f ? "" : ", tilted " + F(fTilt) + " degrees") + ":");
 		var seen = UnityEngine.Object.FindObjectsOfType<SpriteRenderer>()
 			.Where(r => r.enabled && r.sprite != null && r.bounds.max.x >= fv3Min.x && r.bounds.min.x <= fv3Max.x && r.bounds.max.y >= fv3Min.y && r.bounds.min.y <= fv3Max.y)
 			.OrderBy(r => r.sortingLayerName).ThenBy(r => r.bounds.center.x)
