@@ -57,21 +57,9 @@ public class SceneryWrapper : MonoBehaviour
 	#endregion
 
 	//_____________________________________________________
+	// The derived layers make the sections, each with its own children
 	protected virtual void InitialiseSpriteRenderers()
 	{
-		int nNumSections = GetNumScenerySections();
-
-		for (int i = 0; i < nNumSections; ++i)
-		{
-			GameObject scenerySection = new GameObject();
-			scenerySection.name = "ScenerySection_" + (i + 1).ToString("00");
-			scenerySection.transform.parent = gameObject.transform;
-
-			SpriteRenderer SRenderer = scenerySection.AddComponent<SpriteRenderer>();
-			SRenderer.sortingLayerName = ___Code__Vars.SortingLayer;
-
-			m_ScenerySections.Add(SRenderer);
-		}
 	}
 
 	//_____________________________________________________
