@@ -47,6 +47,20 @@ namespace UnityEngine
 			}
 		}
 
+		// Starts loading an asset: made with the serializer's defaults, and no Awake or OnEnable until AssetLoaded.
+		public static ScriptableObject NewAsset(Type type)
+		{
+			ScriptableObject asset = (ScriptableObject)Activator.CreateInstance(type, true);
+			Serializer.ApplyDefaults(asset);
+			return asset;
+		}
+
+		// Ends loading an asset whose fields are set: Awake and OnEnable, as after the engine reads it.
+		public static void AssetLoaded(ScriptableObject asset)
+		{
+			asset.SendCreated();
+		}
+
 		// Registers an object that Resources.Load(path) returns.
 		public static void RegisterResource(string path, Object obj)
 		{
