@@ -299,4 +299,31 @@ public class GameRulesTests
 		Assert.Equal(5000, PlayerPrefs.GetInt("topScore"));
 		Assert.InRange(PlayerPrefs.GetInt("totalDistanceRan"), 7000 + nDistance, 7001 + nDistance);
 	}
+	[Fact]
+	public void BackgroundLayersStayCoveredAsTheFlockRunsEachSectionWithItsOwnPiece()
+	{
+		PlayWith();
+		Game.ClearRoad();
+		float fRoofsX = GameObject.Find("Roofs").transform.position.x;
+		for (int i = 0; i < 8; i++)
+		{
+			Game.Seconds(1f);
+			float fLeft = Camera.main.ViewportToWorldPoint(Vector3.zero).x;
+			float fRight = Camera.main.ViewportToWorldPoint(Vector3.one).x;
+			foreach (string strLayer in new[] { "Roofs", "Lights" })
+			{
+				SpriteRenderer[] sections = GameObject.Find(strLayer).GetComponentsInChildren<SpriteRenderer>()
+					.Where(r => r.name.StartsWith("ScenerySection")).OrderBy(r => r.bounds.min.x).ToArray();
+				Assert.True(sections[0].bounds.min.x <= fLeft && sections.Last().bounds.max.x >= fRight, strLayer + " leaves the view uncovered");
+				for (int j = 0; j < sections.Length; j++)
+				{
+					Assert.True(j == 0 || sections[j].bounds.min.x <= sections[j - 1].bounds.max.x + 0.01f, strLayer + " has a gap");
+					// roofs_a carries chimney_a, lamp_post_b carries light_cone_b
+					Assert.Equal(sections[j].sprite.name.Last(), sections[j].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name.Last());
+				}
+			}
+		}
+		// the camera ran right, so the layers moved left against it
+		Assert.True(GameObject.Find("Roofs").transform.position.x < fRoofsX);
+	}
 }
