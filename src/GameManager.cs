@@ -221,7 +221,7 @@ public class GameManager : MonoSingleton<GameManager>
 	//_____________________________________________________
 	public bool IsGameRunning()
 	{
-		return m_bIsGameRunning && (!m_bIsGamePaused || MonoSingleton<TutorialManager>.Instance.IsGameplayPaused);
+		return m_bIsGameRunning && (!m_bIsGamePaused || (MonoSingleton<TutorialManager>.Instance.IsGameplayPaused && !MonoSingleton<GUIManager>.Instance.HandlerInGame.IsPaused));
 	}
 
 	//_____________________________________________________

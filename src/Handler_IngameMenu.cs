@@ -16,6 +16,8 @@ public class Handler_IngameMenu : MonoBehaviour, ICornerButtonUsable
 
 	private bool 			m_bIsPaused = false;
 
+	// Paused by the player: while a tutorial prompt holds the run too, the run and the moves stay stopped
+	public bool IsPaused { get { return m_bIsPaused; } }
 	public ScoreGUI Score { get { return m_Score; } }
 	public ThrottleMeter Throttle { get { return m_Throttle; } }
 

@@ -294,13 +294,29 @@ public class JobTests
 	}
 
 	[Fact]
-	public void PauseButtonStopsAndResumesTheRound()
+	public void PauseButtonStopsAndResumesTheRoundAlsoAtATutorialPrompt()
 	{
-		GameManager game = Game.Play();
+		GameManager game = Game.Play(false);
+		Game.Until(() => GUIManager.Instance.HandlerHelp != null && GUIManager.Instance.HandlerHelp.gameObject.activeSelf, 30f);
+		Game.Press("bt_upperRight");
+		Game.Tap();
+		Game.Seconds(0.5f);
+		Assert.True(game.Player.InputData.IsGrounded);
+		Assert.False(SaveLoadManager.Instance.IsTapJumpTutorialComplete);
+
+		// Resumed, the run is back at the prompt's hold, which the stage's move then passes
+		Game.Press("bt_upperRight");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(GUIManager.Instance.HandlerHelp.gameObject.activeSelf);
+		Game.Tap();
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(SaveLoadManager.Instance.IsTapJumpTutorialComplete);
+
 		Game.Press("bt_upperRight");
 		float fX = game.Player.transform.position.x;
 		Game.Seconds(1f);
 
+		Assert.Equal(2, Regex.Matches(Game.Log.ToString(), "Corner Button / Pause").Count);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(fX, game.Player.transform.position.x);
 		Assert.False(game.IsGameRunning());
