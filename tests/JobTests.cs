@@ -133,6 +133,14 @@ public class JobTests
 		Assert.False(game.Boost.IsRunning);
 		Assert.Equal(0f, throttle.chargedValue);
 		Assert.Equal(1, ScoreManager.Instance.NumBoostsUsed);
+
+		// The pool hands a sparkle copy out again: it plays again and goes back to the pool
+		game.PoolManager.GetCollectable().Spawn(factory.GetRandomCollectable(), null, game.Player.transform.position + new Vector3(3f, -1f, 0f), null);
+		Game.Seconds(0.5f);
+		PooledParticleEffect sparkle = Assert.Single(UnityEngine.Object.FindObjectsOfType<PooledParticleEffect>());
+		Assert.True(sparkle.m_ParticleSystem.isPlaying);
+		Game.Seconds(0.5f);
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType<PooledParticleEffect>());
 	}
 
 	[Fact]
@@ -166,6 +174,17 @@ public class JobTests
 			Game.Swipe(0f, -1.2f);
 		else
 			Game.Tap();
+		Game.Until(() => game.Player != lead, 10f);
+
+		// The grabber holds the lead at its arm's length: the lightning's line spans the arm and jitters
+		GrabberController grabber = game.Trumper.GetComponentInChildren<GrabberController>();
+		LineRenderer line = grabber.m_Effects.GetComponent<LineRenderer>();
+		Game.Seconds(0.1f);
+		float fY = line.GetPosition(2).y;
+		Assert.Equal(grabber.Length, line.GetPosition(4).x, 3);
+		Assert.InRange(fY, -0.2f, 0.2f);
+		Game.Seconds(0.1f);
+		Assert.NotEqual(fY, line.GetPosition(2).y);
 		Game.Until(() => pen.NumSheep == 1, 10f);
 
 		Assert.Same(lead.transform.parent, pen.transform);

@@ -166,6 +166,9 @@ public static class ObjectPoolController
 					copy.transform.position = position;
 					copy.transform.rotation = rotation;
 					copy.SetActive(true);
+					// As the toolkit's pool does, a copy handed out again is sent Awake and Start again.
+					copy.BroadcastMessage("Awake", SendMessageOptions.DontRequireReceiver);
+					copy.BroadcastMessage("Start", SendMessageOptions.DontRequireReceiver);
 					return copy;
 				}
 			}

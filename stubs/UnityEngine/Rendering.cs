@@ -130,6 +130,7 @@ namespace UnityEngine
 
 		public void SetVertexCount(int count) { System.Array.Resize(ref m_Positions, count); }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
+		public Vector3 GetPosition(int index) { return m_Positions[index]; }
 
 		internal override bool HasContent { get { return m_Positions.Length > 0; } }
 
