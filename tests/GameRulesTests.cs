@@ -157,6 +157,43 @@ public class GameRulesTests
 		Assert.Equal(fSpeed, game.GetGameSpeed());
 	}
 
+	// A block of the factory's list placed 8 units ahead of the lead, who makes the move (tap or high) that many
+	// units before its centre: the lead runs up a ramp's slope and is stopped by the face of one going down,
+	// lands on the roof of a car that stands on its wheels, and rides a platform after a high jump.
+	[Theory]
+	[InlineData("m_SingleRamps", 0, "", 0f, false, 3.2f)]
+	[InlineData("m_SingleRamps", 1, "", 0f, true, 2.2f)]
+	[InlineData("m_CarSections", 0, "tap", 4.7f, false, 3.5f)]
+	[InlineData("m_MidAirSingles", 0, "high", 7f, false, 3.95f)]
+	public void TheLeadMeetsRampsCarsAndPlatformsByTheirShapes(string strList, int nIndex, string strMove, float fMoveAt, bool bHit, float fLandedY)
+	{
+		GameManager game = Game.Play();
+		Game.ClearRoad();
+		StuffFactory factory = UnityEngine.Object.FindObjectOfType<StuffFactory>();
+		AvailableStuff stuff = ((AvailableStuff[])typeof(StuffFactory).GetField(strList).GetValue(factory))[nIndex];
+		Obstacle block = game.PoolManager.GetObstacle();
+		block.Spawn(stuff.Prefab.GetComponent<ObstacleStats>(), new Vector3(game.Player.transform.position.x + 8f, 0f, 0f), null);
+		PlayerController lead = game.Player;
+		float fLandedMaxY = 0f;
+		for (int i = 0; i < 90; i++)
+		{
+			if (strMove != "" && block.transform.position.x - lead.transform.position.x < fMoveAt)
+			{
+				if (strMove == "tap") Game.Tap(); else Game.Swipe(0f, 1.2f);
+				strMove = "";
+			}
+			EngineHost.Step();
+			fLandedMaxY = lead.InputData.IsGrounded && !lead.InputData.IsJumping && !lead.InputData.IsFalling ? Mathf.Max(fLandedMaxY, lead.transform.position.y) : fLandedMaxY;
+		}
+
+		Assert.Equal(bHit, lead.IsHit);
+		Assert.InRange(fLandedMaxY, fLandedY - 0.1f, fLandedY + 0.2f);
+		foreach (Transform wheel in block.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf))
+		{
+			Assert.Equal(1f, wheel.GetComponent<BoxCollider2D>().bounds.min.y, 1);
+		}
+	}
+
 	[Fact]
 	public void TheRoundEndsWhenTheLivesRunOutEvenWithFollowersLeft()
 	{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: plain 2D physics (bodies, box-shaped colliders, contacts and their messages, raycasts, joints as pins).
+// Stand-in for the Unity engine: plain 2D physics (bodies, box-shaped colliders and edges of segments, contacts and their messages, raycasts, joints as pins).
 using System;
 using System.Collections.Generic;
 
@@ -220,6 +220,11 @@ namespace UnityEngine
 		{
 			return m_Points.Length == 0 ? new[] { offset } : Array.ConvertAll(m_Points, p => p + offset);
 		}
+
+		internal Vector2[] WorldPoints()
+		{
+			return Array.ConvertAll(LocalPoints(), p => (Vector2)transform.TransformPoint(p));
+		}
 	}
 
 	#endregion
@@ -411,7 +416,7 @@ namespace UnityEngine
 			return hits.Length > 0 ? hits[0] : new RaycastHit2D();
 		}
 
-		// Hits on the colliders' boxes, nearest first.
+		// Hits on the colliders' boxes and the edges' segments, nearest first.
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
 		{
 			direction = direction.normalized;
@@ -427,23 +432,30 @@ namespace UnityEngine
 				float tEnter = 0f, tExit = distance;
 				Vector2 normal = -direction;
 				bool miss = false;
-				for (int axis = 0; axis < 2 && !miss; axis++)
+				if (c is EdgeCollider2D)
 				{
-					float o = origin[axis], d = direction[axis], min = bmin[axis], max = bmax[axis];
-					if (Mathf.Abs(d) < 1e-8f)
+					miss = !RaySegments(((EdgeCollider2D)c).WorldPoints(), origin, direction, distance, out tEnter, out normal);
+				}
+				else
+				{
+					for (int axis = 0; axis < 2 && !miss; axis++)
 					{
-						miss = o < min || o > max;
-						continue;
+						float o = origin[axis], d = direction[axis], min = bmin[axis], max = bmax[axis];
+						if (Mathf.Abs(d) < 1e-8f)
+						{
+							miss = o < min || o > max;
+							continue;
+						}
+						float t1 = (min - o) / d, t2 = (max - o) / d;
+						float near = Mathf.Min(t1, t2), far = Mathf.Max(t1, t2);
+						if (near > tEnter)
+						{
+							tEnter = near;
+							normal = axis == 0 ? new Vector2(-Mathf.Sign(d), 0f) : new Vector2(0f, -Mathf.Sign(d));
+						}
+						tExit = Mathf.Min(tExit, far);
+						miss = tEnter > tExit;
 					}
-					float t1 = (min - o) / d, t2 = (max - o) / d;
-					float near = Mathf.Min(t1, t2), far = Mathf.Max(t1, t2);
-					if (near > tEnter)
-					{
-						tEnter = near;
-						normal = axis == 0 ? new Vector2(-Mathf.Sign(d), 0f) : new Vector2(0f, -Mathf.Sign(d));
-					}
-					tExit = Mathf.Min(tExit, far);
-					miss = tEnter > tExit;
 				}
 				if (miss)
 				{
@@ -459,6 +471,30 @@ namespace UnityEngine
 			}
 			hits.Sort((x, y) => x.distance.CompareTo(y.distance));
 			return hits.ToArray();
+		}
+
+		// The nearest crossing of the ray with a segment, and that segment's normal facing the ray.
+		private static bool RaySegments(Vector2[] points, Vector2 origin, Vector2 direction, float distance, out float tNearest, out Vector2 normal)
+		{
+			tNearest = distance;
+			normal = Vector2.zero;
+			for (int i = 1; i < points.Length; i++)
+			{
+				Vector2 d = points[i] - points[i - 1], w = points[i - 1] - origin;
+				float denom = direction.x * d.y - direction.y * d.x;
+				if (Mathf.Abs(denom) < 1e-8f)
+				{
+					continue;
+				}
+				float t = (w.x * d.y - w.y * d.x) / denom, s = (w.x * direction.y - w.y * direction.x) / denom;
+				if (t >= 0f && t <= tNearest && s >= 0f && s <= 1f)
+				{
+					tNearest = t;
+					normal = new Vector2(-d.y, d.x).normalized;
+					normal = Vector2.Dot(normal, direction) > 0f ? -normal : normal;
+				}
+			}
+			return normal != Vector2.zero;
 		}
 
 
@@ -503,6 +539,8 @@ namespace UnityEngine
 			}
 			List<KeyValuePair<AnchoredJoint2D, Rigidbody2D>> joints = new List<KeyValuePair<AnchoredJoint2D, Rigidbody2D>>();
 			HashSet<long> joined = new HashSet<long>();
+			// A connected body is pinned to its joint's body: in the contacts their colliders are one body's.
+			Dictionary<Rigidbody2D, Rigidbody2D> pinned = new Dictionary<Rigidbody2D, Rigidbody2D>();
 			foreach (Rigidbody2D body in bodies)
 			{
 				foreach (AnchoredJoint2D joint in body.GetComponents<AnchoredJoint2D>())
@@ -514,6 +552,10 @@ namespace UnityEngine
 						{
 							joined.Add(PairKey(body, joint.connectedBody));
 						}
+						if (joint.connectedBody != null)
+						{
+							pinned[joint.connectedBody] = body;
+						}
 					}
 				}
 			}
@@ -523,8 +565,8 @@ namespace UnityEngine
 			Rigidbody2D[] owners = new Rigidbody2D[live.Count];
 			for (int i = 0; i < live.Count; i++)
 			{
-				Rigidbody2D body = live[i].attachedRigidbody;
-				owners[i] = IsSimulated(body) ? body : null;
+				Rigidbody2D body = live[i].attachedRigidbody, carrier;
+				owners[i] = IsSimulated(body) ? (pinned.TryGetValue(body, out carrier) ? carrier : body) : null;
 			}
 
 			int n = live.Count;
@@ -688,12 +730,24 @@ namespace UnityEngine
 			// The axis of entry: the one on which the boxes did not overlap before this step's motion.
 			Vector2 delta = (ra != null ? ra.m_StepDelta : Vector2.zero) - (rb != null ? rb.m_StepDelta : Vector2.zero);
 			const float tol = k_ContactOffset;
-			bool fromAbove = py + delta.y <= tol, fromBelow = ny - delta.y <= tol;
-			bool fromRight = px + delta.x <= tol, fromLeft = nx - delta.x <= tol;
-			float depthY = Mathf.Min(py, ny), depthX = Mathf.Min(px, nx);
-			bool vertical = (fromAbove || fromBelow) ? true : ((fromLeft || fromRight) ? false : depthY <= depthX);
-			Vector2 normal = vertical ? new Vector2(0f, py <= ny ? 1f : -1f) : new Vector2(px <= nx ? 1f : -1f, 0f);
-			float depth = vertical ? depthY : depthX;
+			Vector2 normal;
+			float depth;
+			if (a is EdgeCollider2D || b is EdgeCollider2D)
+			{
+				if (!EdgeContact(a, ba, b, bb, delta, slop, out normal, out depth))
+				{
+					return null;
+				}
+			}
+			else
+			{
+				bool fromAbove = py + delta.y <= tol, fromBelow = ny - delta.y <= tol;
+				bool fromRight = px + delta.x <= tol, fromLeft = nx - delta.x <= tol;
+				float depthY = Mathf.Min(py, ny), depthX = Mathf.Min(px, nx);
+				bool vertical = (fromAbove || fromBelow) ? true : ((fromLeft || fromRight) ? false : depthY <= depthX);
+				normal = vertical ? new Vector2(0f, py <= ny ? 1f : -1f) : new Vector2(px <= nx ? 1f : -1f, 0f);
+				depth = vertical ? depthY : depthX;
+			}
 			contact.m_Normal = normal;
 			contact.m_Separation = -depth;
 			if (trigger || depth <= 0f)
@@ -724,6 +778,74 @@ namespace UnityEngine
 				}
 			}
 			return contact;
+		}
+
+		// An edge collides along its segments with the other collider's box. Each segment pushes the box out
+		// along x, y or its own normal: the axis the box came in by, else the shallowest; the deepest segment
+		// gives the contact. The normal moves a out of b; two edges never touch.
+		private static bool EdgeContact(Collider2D a, Bounds ba, Collider2D b, Bounds bb, Vector2 delta, float slop, out Vector2 normal, out float depth)
+		{
+			normal = Vector2.zero;
+			depth = float.NegativeInfinity;
+			bool bIsEdgeA = a is EdgeCollider2D;
+			if (bIsEdgeA && b is EdgeCollider2D)
+			{
+				return false;
+			}
+			Vector2[] points = ((EdgeCollider2D)(bIsEdgeA ? a : b)).WorldPoints();
+			Bounds box = bIsEdgeA ? bb : ba;
+			float sign = bIsEdgeA ? -1f : 1f;
+			Vector2 centre = box.center, extents = box.extents, boxDelta = delta * sign;
+			for (int i = 1; i < points.Length; i++)
+			{
+				Vector2 p = points[i - 1], q = points[i], d = q - p;
+				if (d.sqrMagnitude < 1e-10f)
+				{
+					continue;
+				}
+				float segDepth = float.PositiveInfinity, entryDepth = float.PositiveInfinity;
+				Vector2 segNormal = Vector2.zero, entryNormal = Vector2.zero;
+				bool apart = false;
+				foreach (Vector2 axis in new[] { Vector2.right, Vector2.up, new Vector2(-d.y, d.x).normalized })
+				{
+					float c = Vector2.Dot(centre, axis), r = extents.x * Mathf.Abs(axis.x) + extents.y * Mathf.Abs(axis.y);
+					float s1 = Vector2.Dot(p, axis), s2 = Vector2.Dot(q, axis);
+					// How far the box must move along +axis and -axis to leave the segment.
+					float up = Mathf.Max(s1, s2) - (c - r), down = c + r - Mathf.Min(s1, s2);
+					if (up < -slop || down < -slop)
+					{
+						apart = true;
+						break;
+					}
+					float push = Mathf.Min(up, down);
+					Vector2 dir = up <= down ? axis : -axis;
+					if (push < segDepth)
+					{
+						segDepth = push;
+						segNormal = dir;
+					}
+					if (push + Vector2.Dot(boxDelta, dir) <= k_ContactOffset && push < entryDepth)
+					{
+						entryDepth = push;
+						entryNormal = dir;
+					}
+				}
+				if (apart)
+				{
+					continue;
+				}
+				if (entryNormal != Vector2.zero)
+				{
+					segDepth = entryDepth;
+					segNormal = entryNormal;
+				}
+				if (segDepth > depth)
+				{
+					depth = segDepth;
+					normal = segNormal * sign;
+				}
+			}
+			return normal != Vector2.zero;
 		}
 
 		private static float Bounciness(Collider2D c)
