@@ -548,13 +548,13 @@ namespace UnityEngine
 					if (joint.isActiveAndEnabled)
 					{
 						joints.Add(new KeyValuePair<AnchoredJoint2D, Rigidbody2D>(joint, body));
-						if (joint.connectedBody != null && !joint.enableCollision)
-						{
-							joined.Add(PairKey(body, joint.connectedBody));
-						}
 						if (joint.connectedBody != null)
 						{
 							pinned[joint.connectedBody] = body;
+							if (!joint.enableCollision)
+							{
+								joined.Add(PairKey(body, joint.connectedBody));
+							}
 						}
 					}
 				}
