@@ -324,8 +324,12 @@ public abstract class BlockBase : MonoBehaviour
             return EBlockColliderType.None;
         }
 
-        // Is it a box collider?
-        return (collider.GetType() == typeof(BoxCollider2D)) ? EBlockColliderType.Box2D : EBlockColliderType.Edge2D;
+        // Is it a box collider? Any other than a box or an edge gets a plain box.
+        if (collider.GetType() == typeof(BoxCollider2D))
+        {
+            return EBlockColliderType.Box2D;
+        }
+        return (collider.GetType() == typeof(EdgeCollider2D)) ? EBlockColliderType.Edge2D : EBlockColliderType.None;
     }
 
     /// <summary>
@@ -449,7 +453,7 @@ public abstract class BlockBase : MonoBehaviour
     public bool IsOffScreen()
     {
         // Get position.
-        Vector3 fv3Position = transform.localPosition;
+        Vector3 fv3Position = transform.position;
 
         // Check x-axis by length, off screen if less than 0.0.
         if (Camera.main.WorldToViewportPoint(fv3Position + (Vector3.right * m_fSpriteLongestLength)).x < 0.0f)

@@ -151,7 +151,7 @@ public class Camera2DFollow : MonoBehaviour {
         bool updateLookAheadX = Mathf.Abs(xMoveDelta) > lookAheadMoveThreshold;
         if (updateLookAheadX) {
             lookAheadPos = lookAheadFactor * Vector3.right * Mathf.Sign(xMoveDelta);
-            lookAheadPos = lookAheadFactor * Vector3.up * Mathf.Sign(yMoveDelta);
+            lookAheadPos += lookAheadFactor * Vector3.up * Mathf.Sign(yMoveDelta);
         }
         else {
             lookAheadPos = Vector3.MoveTowards(lookAheadPos, Vector3.zero, Time.deltaTime * lookAheadReturnSpeed);

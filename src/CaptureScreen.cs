@@ -63,6 +63,9 @@ public class CaptureScreen : MonoBehaviour
 
 		tex.Apply();
 		
+		// The earlier capture's texture and sprite are released before the new one replaces them.
+		Destroy(capturedSprite.texture);
+		Destroy(capturedSprite);
 		capturedSprite = Sprite.Create(tex,new Rect(0,0,width,height),new Vector2(0,0));
 
 		pictureTaken = true;

@@ -261,12 +261,12 @@ public static class Images
 			isStreamingAsset = Build.StreamingAssetExists(id);
 			
 			if (persistentDataOnly) {
-				if (File.Exists(id)) {
-					isMissing = true;
-					isDownloaded = true;
-				} else {
+				if (File.Exists(Path.Combine(Application.persistentDataPath, id))) {
 					isMissing = false;
 					isDownloaded = true;
+				} else {
+					isMissing = true;
+					isDownloaded = false;
 				}
 			}
 	
@@ -337,6 +337,8 @@ public static class Images
 				delayedDownload = true; // if we have been destroyed, and that removed us from the queue, then we want to defer re-downloading until needed again
 			
 			if (isDownloading && www != null) {
+				Events.Forget("events_update", OnUpdate);
+				isDownloading = false;
 				www.Dispose();
 				www = null;
 			}
@@ -388,6 +390,7 @@ public static class Images
 			if (!string.IsNullOrEmpty(www.error)) {
 				DevPanel.Log("Images: Failed to download "+Images.baseURL+id+": "+www.error);
 				isMissing = true;
+				www.Dispose();
 				
 				if (OnError != null)
 					OnError(this);
@@ -405,6 +408,7 @@ public static class Images
 			catch(Exception e) {
 				DevPanel.Log("Images: Cannot create path from "+id+" ("+e.Message+")");
 				isMissing = true;
+				www.Dispose();
 
 				if (OnError != null)
 					OnError(this);
@@ -413,9 +417,12 @@ public static class Images
 			}
 			
 			// An 8x8 texture means the downloaded data could not be decoded as an image
-			if (www.texture.width == 8 && www.texture.height == 8) {
+			Texture2D downloadedTexture = www.texture;
+			if (downloadedTexture.width == 8 && downloadedTexture.height == 8) {
 				DevPanel.Log("Images: Cannot decode downloaded file "+Images.baseURL+id);
 				isMissing = true;
+				UnityEngine.Object.DestroyImmediate(downloadedTexture);
+				www.Dispose();
 
 				if (OnError != null)
 					OnError(this);
@@ -429,6 +436,8 @@ public static class Images
 			catch(Exception e) {
 				DevPanel.Log("Images: Failed to create directory "+directoryPath+" ("+e.Message+")");
 				isMissing = true;
+				UnityEngine.Object.DestroyImmediate(downloadedTexture);
+				www.Dispose();
 
 				if (OnError != null)
 					OnError(this);
@@ -442,6 +451,8 @@ public static class Images
 			catch(Exception e) {
 				DevPanel.Log("Images: Failed to save to "+path+" ("+e.Message+")");
 				isMissing = true;
+				UnityEngine.Object.DestroyImmediate(downloadedTexture);
+				www.Dispose();
 				
 				if (OnError != null)
 					OnError(this);
@@ -449,7 +460,7 @@ public static class Images
 				return;
 			}
 			
-			UnityEngine.Object.DestroyImmediate(www.texture);
+			UnityEngine.Object.DestroyImmediate(downloadedTexture);
 			www.Dispose();
 			isDownloaded = true;
 			

@@ -25,6 +25,7 @@ public class InputDataBuffer
 
 	public void Clear()
 	{
+		m_InputDataPool.AddRange( m_InputDataBuffer );
 		m_InputDataBuffer.Clear();
 	}
 

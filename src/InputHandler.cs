@@ -214,8 +214,10 @@ public class InputHandler : MonoBehaviour
         {
             case TouchPhase.Began:
                 {
-                    // A new touch is handled above and returns early
-                    throw new Exception("Should not get here!");
+                    // The tracked finger lifted while input was not read, and a new touch took its
+                    // id or is the only one: it begins here
+                    OnTouchBegan(touch);
+                    break;
                 }
             case TouchPhase.Canceled:
                 {
@@ -542,7 +544,7 @@ public class InputHandler : MonoBehaviour
         if (touch.position.y < m_fv2StartTouchPosition.y)
             return false;
         else if (touch.position.y == m_fv2StartTouchPosition.y)
-            return true;
+            return false;
 
         float oppLength = Mathf.Abs(touch.position.y - m_fv2StartTouchPosition.y);
         float adjLength = Mathf.Abs(touch.position.x - m_fv2StartTouchPosition.x);
@@ -557,7 +559,7 @@ public class InputHandler : MonoBehaviour
         if (touch.position.y > m_fv2StartTouchPosition.y)
             return false;
         else if (touch.position.y == m_fv2StartTouchPosition.y)
-            return true;
+            return false;
 
         float oppLength = Mathf.Abs(touch.position.y - m_fv2StartTouchPosition.y);
         float adjLength = Mathf.Abs(touch.position.x - m_fv2StartTouchPosition.x);

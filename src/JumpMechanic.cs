@@ -38,7 +38,7 @@ public class JumpMechanic : MonoBehaviour
 
         Vector2 currentVelocity = GetComponent<Rigidbody2D>().velocity;
 
-        GetComponent<Rigidbody2D>().AddForce(new Vector2(currentVelocity.x, m_fTotalJumpForce), ForceMode2D.Impulse);
+        GetComponent<Rigidbody2D>().AddForce(new Vector2(0.0f, m_fTotalJumpForce), ForceMode2D.Impulse);
     }
 
     public void StopJump()

@@ -455,7 +455,7 @@ public class MiniGame : MonoBehaviour
     {
         m_fCachedCameraPositionX = m_CameraTarget.position.x;
 
-        m_fShowSignTimer = m_GameStats.MiniGameNumSigns[m_nCurrentMiniGameIndex];
+        m_fShowSignTimer = m_GameStats.MiniGameSignDisplayDuration[m_nCurrentMiniGameIndex];
         m_bPauseBetweenSigns = false;
 
         m_nNumSheepCaptured = 0;

@@ -343,7 +343,7 @@ public class Obstacle : BlockBase
 
     public void SetAsZombie(bool bIsZombie)
     {
-        if (gameObject.layer == LayerMask.NameToLayer("NonCollidingLayer"))
+        if (gameObject.layer == LayerMask.NameToLayer("NonCollidingObject"))
         {
             return;
         }

@@ -132,6 +132,7 @@ public class PCGManager : MonoBehaviour
             {
                 m_bIsMidAirSection = true;
                 m_nNumTilesSinceLastMidAirBlock = 0; //Set up for switch to ground blocks.
+                m_nNumTilesSinceLastBlock = 0;
                 m_PreviousBlockType = eBlockType; //blocks after this will be filled with empty blocks
 
                 //If the player has swapped to the midair section, we don't want to 

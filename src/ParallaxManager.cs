@@ -32,7 +32,7 @@ public class ParallaxManager : MonoBehaviour {
         foreach (ParallaxLayer parallaxLayer in m_ParallaxLayers) {
             GameObject layerObject = parallaxLayer.gameObject;
             Transform layerTransform = layerObject.transform;
-            layerTransform.position +=  Vector3.right * parallaxLayer.Speed * deltaX * Time.deltaTime * 100;
+            layerTransform.position +=  Vector3.right * parallaxLayer.Speed * deltaX;
         }
 
         m_fPreviousCameraPositionX = newCameraPositionX;

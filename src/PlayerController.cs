@@ -322,7 +322,7 @@ public class PlayerController : MonoBehaviour
 		}
 
 		MonoSingleton<GameManager>.Instance.OnDuckStarted();
-		m_Animator.SetBool("IsDucking", true);
+		PlayDuckAnim();
 		m_InputData.IsDucking = true;
 		m_BoxCollider2D.enabled = false;
 		m_DuckCollider2D.enabled = true;

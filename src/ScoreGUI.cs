@@ -25,7 +25,7 @@ public class ScoreGUI : MonoBehaviour
 	
 	public void SetDistance( int value )
 	{
-		value = Mathf.Clamp( value, 0, 10000 );
+		value = Mathf.Clamp( value, 0, maxScore );
 		scoreValue = value;
 		scoreText.text = scoreValue.ToString( );
 	}

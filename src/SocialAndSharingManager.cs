@@ -110,6 +110,7 @@ public class SocialAndSharingManager : MonoSingleton<SocialAndSharingManager>
         yield return www;
 
         m_TwitterHelper.ShareTweet(tweetString, www.bytes);
+        www.Dispose();
     }
 
 }

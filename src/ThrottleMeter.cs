@@ -49,7 +49,7 @@ public class ThrottleMeter : MonoBehaviour
         chargedValue = Mathf.Min(value,1f);
 
         Vector3 pos = loadSprite.rectTransform.localPosition;
-        pos.x = startValue + deltaValue * value;
+        pos.x = startValue + deltaValue * chargedValue;
         loadSprite.rectTransform.localPosition = pos;
 
         // The flag keeps the icons from being reset every call; they change only when the charge

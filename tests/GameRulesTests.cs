@@ -60,7 +60,8 @@ public class GameRulesTests
 		float fCamera = Camera.main.transform.position.x;
 		float[] xs = UnityEngine.Object.FindObjectsOfType<FloorTile>().Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
 
-		Assert.InRange(fCamera, fShift - 1f, fShift + 1f);
+		// the camera leads the target's move by its look-ahead, which has partly returned since
+		Assert.InRange((fCamera - fShift) * Mathf.Sign(fShift), 1f, 2.5f);
 		Assert.Equal(16, xs.Length);
 		Assert.All(xs.Skip(1).Select((x, i) => x - xs[i]), gap => Assert.Equal(4f, gap, 3));
 		Assert.InRange(xs.Count(x => x < fCamera), 7, 9);
@@ -342,6 +343,7 @@ public class GameRulesTests
 		PlayWith();
 		Game.ClearRoad();
 		float fRoofsX = GameObject.Find("Roofs").transform.position.x;
+		float fCameraX = Camera.main.transform.position.x;
 		for (int i = 0; i < 8; i++)
 		{
 			Game.Seconds(1f);
@@ -360,7 +362,7 @@ public class GameRulesTests
 				}
 			}
 		}
-		// the camera ran right, so the layers moved left against it
-		Assert.True(GameObject.Find("Roofs").transform.position.x < fRoofsX);
+		// the camera ran right, so the layers moved left against it, each by its speed times the camera's move
+		Assert.Equal(fRoofsX - 0.02f * (Camera.main.transform.position.x - fCameraX), GameObject.Find("Roofs").transform.position.x, 2);
 	}
 }

@@ -115,6 +115,7 @@ public class JobTests
 	public void GreenMatterFillsTheThrottleAndSwipeRightBoosts()
 	{
 		GameManager game = Game.Play();
+		Game.ClearRoad();
 		StuffFactory factory = UnityEngine.Object.FindObjectOfType<StuffFactory>();
 		float fX = game.Player.transform.position.x;
 		for (int i = 0; i < game.GameStats.NumCollectablesForBoost; i++)

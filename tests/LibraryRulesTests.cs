@@ -51,6 +51,14 @@ public class LibraryRulesTests
 		buffer.AddInputData(new InputData());
 		buffer.AddInputData(new InputData());
 		Assert.Throws<ArgumentOutOfRangeException>(() => buffer.AddInputData(new InputData()));
+
+		// cleared, every entry is back in the pool
+		buffer.Clear();
+		for (int i = 0; i < 5; i++)
+		{
+			buffer.AddInputData(new InputData());
+		}
+		Assert.Throws<ArgumentOutOfRangeException>(() => buffer.AddInputData(new InputData()));
 	}
 
 	[Fact]
@@ -196,6 +204,13 @@ public class LibraryRulesTests
 		Assert.True(Game.Logged("Images.Register: Null ID supplied"));
 		Images.Deregister("packs:sheep/wool.png");
 		Assert.Null(Images.GetInfo("packs/sheep/wool.png"));
+
+		// deregistered while its download runs, it no longer follows the download
+		Images.Register("packs/sheep/coat.png", url: "http://127.0.0.1:1/z.png", delayedDownload: true);
+		Images.GetInfo("packs/sheep/coat.png").StartDownload();
+		Images.Deregister("packs/sheep/coat.png");
+		EngineHost.Run(3);
+		Assert.False(Game.Logged("Exception"));
 	}
 
 	[Fact]

@@ -108,6 +108,9 @@ public static class Textures {
 		}
 		catch (Exception e) {
 			DevPanel.Log("Textures: Could not load " + filepath + " (" + e.Message + ")");
+			if (OnComplete != null) {
+				OnComplete(null);
+			}
 			return null;
 
 		}
