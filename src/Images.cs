@@ -417,11 +417,13 @@ public static class Images
 			}
 			
 			// An 8x8 texture means the downloaded data could not be decoded as an image
+			// (each read of www.texture makes a new texture, so it is read once and destroyed after the check)
 			Texture2D downloadedTexture = www.texture;
-			if (downloadedTexture.width == 8 && downloadedTexture.height == 8) {
+			bool bUndecodable = downloadedTexture.width == 8 && downloadedTexture.height == 8;
+			UnityEngine.Object.DestroyImmediate(downloadedTexture);
+			if (bUndecodable) {
 				DevPanel.Log("Images: Cannot decode downloaded file "+Images.baseURL+id);
 				isMissing = true;
-				UnityEngine.Object.DestroyImmediate(downloadedTexture);
 				www.Dispose();
 
 				if (OnError != null)
@@ -436,7 +438,6 @@ public static class Images
 			catch(Exception e) {
 				DevPanel.Log("Images: Failed to create directory "+directoryPath+" ("+e.Message+")");
 				isMissing = true;
-				UnityEngine.Object.DestroyImmediate(downloadedTexture);
 				www.Dispose();
 
 				if (OnError != null)
@@ -451,7 +452,6 @@ public static class Images
 			catch(Exception e) {
 				DevPanel.Log("Images: Failed to save to "+path+" ("+e.Message+")");
 				isMissing = true;
-				UnityEngine.Object.DestroyImmediate(downloadedTexture);
 				www.Dispose();
 				
 				if (OnError != null)
@@ -460,7 +460,6 @@ public static class Images
 				return;
 			}
 			
-			UnityEngine.Object.DestroyImmediate(downloadedTexture);
 			www.Dispose();
 			isDownloaded = true;
 			

@@ -36,8 +36,6 @@ public class JumpMechanic : MonoBehaviour
         m_bIsJumping = true;
         m_fStartJumpHeight = gameObject.transform.position.y;
 
-        Vector2 currentVelocity = GetComponent<Rigidbody2D>().velocity;
-
         GetComponent<Rigidbody2D>().AddForce(new Vector2(0.0f, m_fTotalJumpForce), ForceMode2D.Impulse);
     }
 
