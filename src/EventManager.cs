@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EventManager : MonoSingleton<EventManager>
 {
-	private const int s_NumTutorialEvents = 7;
+	private const int s_NumGameEvents = (int)EGameEventId.Max;
 
 	#region Delegate Declaration
 	//______________________________________________________
@@ -66,7 +66,7 @@ public class EventManager : MonoSingleton<EventManager>
 	//_____________________________________________________
 	public static void SendGameEvent(EGameEventId eEventId)
 	{
-		if(OnGameEvent != null && (int)eEventId < s_NumTutorialEvents)
+		if(OnGameEvent != null && (int)eEventId < s_NumGameEvents)
 		{
 			OnGameEvent(eEventId);
 		}

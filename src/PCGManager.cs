@@ -72,12 +72,12 @@ public class PCGManager : MonoBehaviour
     void InitialiseWeightingSums()
     {
         //calculate the sums of the rows on the BlockGenerationList
-        m_BlockWeightingSumList = new float[10];
+        m_BlockWeightingSumList = new float[(int)EBlockType.Max];
         float sum;
-        for (int i = 0; i < 10; ++i)
+        for (int i = 0; i < (int)EBlockType.Max; ++i)
         {
             sum = 0.0f;
-            for (int j = 0; j < 10; ++j)
+            for (int j = 0; j < (int)EBlockType.Max; ++j)
             {
                 sum += m_CurrentGroundBlockGenerationStats.BlockGenerationList[i].BlockGenerationValues[j];
             }
@@ -85,11 +85,11 @@ public class PCGManager : MonoBehaviour
         }
 
         //Do the same for MidAir block list.
-        m_MidAirBlockWeightingSumList = new float[4];
-        for (int i = 0; i < 4; ++i)
+        m_MidAirBlockWeightingSumList = new float[(int)EMidAirBlockType.Max];
+        for (int i = 0; i < (int)EMidAirBlockType.Max; ++i)
         {
             sum = 0.0f;
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < (int)EMidAirBlockType.Max; ++j)
             {
                 sum += m_CurrentMidAirBlockGenerationStats.MidAirBlockGenerationList[i].BlockGenerationValues[j];
             }

@@ -9,7 +9,7 @@ public class SceneIdStats : ScriptableObject
 
 	void OnEnable()
 	{
-		if ((m_SceneId_LUT != null) && (m_SceneId_LUT.Length < 2))
+		if ((m_SceneId_LUT != null) && (m_SceneId_LUT.Length < (int)ESceneId.Max))
 		{
 			Debug.LogWarning("Not enough scene IDs specified, check the scriptable object!");
 		}
