@@ -4,6 +4,6 @@ public class CameraUtils
 {
 	public static float GetAspectRatio( )
 	{
-		return (float)Screen.width / (float)Screen.height;
+		return (float)Screen.width / Screen.height;
 	}
 }

@@ -141,14 +141,14 @@ public class FloorManager : MonoBehaviour
 
 	private float GetInitialBlockPositionX()
 	{
-		float fInitialBlockPosX = Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+		float fInitialBlockPosX = Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
 		fInitialBlockPosX += Camera.main.transform.position.x;
 		return fInitialBlockPosX;
 	}
 
 	public void OnCameraPositionChanged(float fCameraPositionX)
 	{
-		float fRightEdgePosX = fCameraPositionX + Camera.main.orthographicSize * ((float)Screen.width / (float)Screen.height);
+		float fRightEdgePosX = fCameraPositionX + Camera.main.orthographicSize * ((float)Screen.width / Screen.height);
 		if (fRightEdgePosX >= m_fPreviousMidAirBlockRightEdge)
 		{
 			AddMidAirBlock();

@@ -287,7 +287,7 @@ public class MiniGame : MonoBehaviour
                 {
                     if (m_bPauseBetweenSigns)
                     {
-                        StartCoroutine((PauseBetweenSignsCoroutine()));
+                        StartCoroutine(PauseBetweenSignsCoroutine());
                     }
                     else
                     {

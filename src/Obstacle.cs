@@ -112,7 +112,7 @@ public class Obstacle : BlockBase
 
             m_HingeSprite.sprite = obstacleStats.HingeSprite;
             m_HingeSprite.enabled = true;
-            m_HingeSprite.transform.localPosition = (Vector3)m_Hinge.anchor;
+            m_HingeSprite.transform.localPosition = m_Hinge.anchor;
 
             m_Hinge.enabled = false;
 

@@ -143,8 +143,8 @@ public class ScoreManager : MonoSingleton<ScoreManager>
 
 	void Load()
 	{
-		m_fHighestDistanceRan = (float)SaveLoadManager.Instance.topScore;
-		m_fTotalDistanceRan = (float)SaveLoadManager.Instance.totalDistanceRan;
+		m_fHighestDistanceRan = SaveLoadManager.Instance.topScore;
+		m_fTotalDistanceRan = SaveLoadManager.Instance.totalDistanceRan;
 	}
 
 	void Save()
