@@ -54,8 +54,6 @@ public class DifficultyRampingController
     {
 
         // Apply difficulty of factor to % - clamp done when we update the timer.
-        float fPercentage = fRawPercentage * m_fDifficultyFactor;
-
-        return fPercentage;
+        return fRawPercentage * m_fDifficultyFactor;
     }
 }

@@ -67,9 +67,7 @@ public class GrabberController : MonoBehaviour
 	{
 		_angle = newAngle;
 
-		Vector3 euler = transform.eulerAngles;
 		// The angle replaces the whole rotation, so any x or y tilt is cleared.
-		euler = new Vector3(0, 0, newAngle);
-		transform.eulerAngles = euler;
+		transform.eulerAngles = new Vector3(0, 0, newAngle);
 	}
 }

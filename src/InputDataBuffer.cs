@@ -82,8 +82,7 @@ public class InputDataBuffer
 		// buffer that is not empty.
 		if( fDistance == 0 )
 		{
-			inputRetVal = m_InputDataBuffer[indexOfLastInput];
-			return inputRetVal;
+			return m_InputDataBuffer[indexOfLastInput];
 		}
 		else
 		{

@@ -30,9 +30,7 @@ public class ParallaxManager : MonoBehaviour {
         float deltaX = -(newCameraPositionX - m_fPreviousCameraPositionX);
 
         foreach (ParallaxLayer parallaxLayer in m_ParallaxLayers) {
-            GameObject layerObject = parallaxLayer.gameObject;
-            Transform layerTransform = layerObject.transform;
-            layerTransform.position +=  Vector3.right * parallaxLayer.Speed * deltaX;
+            parallaxLayer.transform.position +=  Vector3.right * parallaxLayer.Speed * deltaX;
         }
 
         m_fPreviousCameraPositionX = newCameraPositionX;

@@ -63,8 +63,7 @@ public class PlayerGroundCollisionController : MonoBehaviour
             return false;
         }
         
-        GameObject go = hit.gameObject;
-        obstacle = go.GetComponent<Obstacle>();
+        obstacle = hit.GetComponent<Obstacle>();
         
         return true;
 	}
@@ -72,9 +71,7 @@ public class PlayerGroundCollisionController : MonoBehaviour
 	bool CheckIsGrounded()
 	{
 		RaycastHit2D hitInfo = Physics2D.Raycast(gameObject.transform.position, -Vector2.up, m_RaycastDistance, jumpableLayerMask);
-		bool bState = (hitInfo.collider == null) ? false : true;
-		
-		return bState;
+		return hitInfo.collider != null;
     }
 
 	Vector2 GetRayPosition()

@@ -48,9 +48,7 @@ public class SocialAndSharingManager : MonoSingleton<SocialAndSharingManager>
 
     public void FacebookShareScore(int distance)
     {
-        string text = string.Empty;
-
-        text = MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_SCORE_MESSAGE);
+        string text = MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_SCORE_MESSAGE);
         // Every "(1)" in the localized message becomes the distance, so "Ran (1) m" with 250 gives
         // "Ran 250 m".
         text = text.Replace("(1)",distance.ToString());
@@ -72,9 +70,7 @@ public class SocialAndSharingManager : MonoSingleton<SocialAndSharingManager>
 
     public void TwitterShareApp()
     {
-        string tweetString = null;
-
-        tweetString = MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_APP_MESSAGE);
+        string tweetString = MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_APP_MESSAGE);
 		// The link is appended with no separator, so any spacing must come from the localized
 		// strings themselves.
 		tweetString = tweetString + MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_APP_LINK);
@@ -86,9 +82,7 @@ public class SocialAndSharingManager : MonoSingleton<SocialAndSharingManager>
 
     public void TwitterShareScore()
     {
-        string tweetString = null;
-
-		tweetString = MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_SCORE_MESSAGE);
+        string tweetString = MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_SCORE_MESSAGE);
 		tweetString = tweetString + MonoSingleton<LocalizationManager>.Instance.GetText(LocalizationManager.EStringId.SHARE_APP_LINK);
 
 		// The replacement runs after the link is appended, so a "(1)" in either string is filled.
