@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FloorTile : MonoBehaviour
 {
-	public delegate void OnBecameVisibleCallback(FloorTile floorTile, bool nVisible);
+	public delegate void OnBecameVisibleCallback(FloorTile floorTile, bool bVisible);
 
 	private Transform		m_Transform;
 	private BlockBase		m_GroundBlock;

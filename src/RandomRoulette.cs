@@ -40,14 +40,14 @@ public class RandomRoulette
 	
 	public static int RandomIndex( float[] list, float fWeightingSum )
 	{
-		float nRandomValue = Random.Range( 0, fWeightingSum );
-		float nTempValue = 0;
+		float fRandomValue = Random.Range( 0, fWeightingSum );
+		float fTempValue = 0;
 		
 		for( int i = 0; i < list.Length; ++i )
 		{
-			nTempValue += list[ i ];
+			fTempValue += list[ i ];
 			
-			if( nRandomValue < nTempValue )
+			if( fRandomValue < fTempValue )
 			{
 				return i;
 			}

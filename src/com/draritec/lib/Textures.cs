@@ -155,10 +155,10 @@ public static class Textures {
 		// Cameras render in list order into the same target, so later cameras draw over earlier
 		// ones; each camera's own target is put back afterwards.
 		foreach (Camera camera in cameras) {
-			RenderTexture oldTareget = camera.targetTexture;
+			RenderTexture oldCameraTarget = camera.targetTexture;
 			camera.targetTexture = active;
 			camera.Render();
-			camera.targetTexture = oldTareget;
+			camera.targetTexture = oldCameraTarget;
 		}
 
 		Texture2D texture = new Texture2D(width, height, TextureFormat.ARGB32, mipmap: false);
