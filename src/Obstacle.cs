@@ -62,6 +62,7 @@ public class Obstacle : BlockBase
     {
         base.Spawn( stats, fv3LocalPosition, material);
         GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+        GetComponent<Rigidbody2D>().angularVelocity = 0.0f;
         GetComponent<Rigidbody2D>().isKinematic = true;
 
         if (m_PlatformCollider != null)

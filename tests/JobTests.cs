@@ -157,6 +157,18 @@ public class JobTests
 		Assert.Equal(1, game.FlockSize);
 		Assert.True(game.IsGameRunning());
 		Assert.True(Game.Logged("[audio] play SFX_SheepDeath"));
+
+		// A ramp's face, hit, spins the block out; back in the pool and laid out again, it starts still.
+		Game.ClearRoad();
+		StuffFactory factory = UnityEngine.Object.FindObjectOfType<StuffFactory>();
+		Obstacle ramp = game.PoolManager.GetObstacle();
+		ramp.Spawn(factory.m_SingleRamps[1].Prefab.GetComponent<ObstacleStats>(), new Vector3(game.Player.transform.position.x + 8f, 0f, 0f), null);
+		Game.Until(() => !game.PoolManager.ActiveObstacles.Contains(ramp), 10f);
+		while (game.PoolManager.GetObstacle() != ramp)
+		{
+		}
+		ramp.Spawn(factory.GetRandomSingleDuck(), game.Player.transform.position + 8f * Vector3.right, null);
+		Assert.Equal(0f, ramp.GetComponent<Rigidbody2D>().angularVelocity);
 	}
 
 	[Fact]
