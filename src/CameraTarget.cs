@@ -50,8 +50,9 @@ public class CameraTarget : MonoBehaviour
 		}
 		else if (MonoSingleton<GameManager>.Instance.IsGameRunning())
 		{
+			// The running camera leads this target by its look-ahead, so the target stands that far back.
 			Vector3 fv3PlayerPosition = MonoSingleton<GameManager>.Instance.PlayerToTrack.transform.position;
-			fv3Position.x = fv3PlayerPosition.x + GetWorldOffsetX(m_fViewportOffsetX);
+			fv3Position.x = fv3PlayerPosition.x + GetWorldOffsetX(m_fViewportOffsetX) - MonoSingleton<GameManager>.Instance.GameCamera.lookAheadFactor;
 			fv3Position.y = fv3PlayerPosition.y;
 			transform.position = fv3Position;
 		}

@@ -78,6 +78,7 @@ public class JobTests
 		Assert.InRange(ScoreManager.Instance.CurrentRaceDistance, 15f, 17f);
 		Assert.Equal(((int)ScoreManager.Instance.CurrentRaceDistance).ToString(), Text("txt_score"));
 		Assert.Equal(2, game.FlockSize);
+		Assert.InRange(Camera.main.WorldToViewportPoint(game.Timmy.transform.position).x, 0f, 1f);
 	}
 
 	[Fact]
