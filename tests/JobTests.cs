@@ -168,7 +168,7 @@ public class JobTests
 		while (game.PoolManager.GetObstacle() != ramp)
 		{
 		}
-		ramp.Spawn(factory.GetRandomSingleDuck(), game.Player.transform.position + 8f * Vector3.right, null);
+		ramp.Spawn(factory.GetRandomSingleDuck(), new Vector3(game.Player.transform.position.x + 8f, 0f, 0f), null);
 		Assert.Equal(0f, ramp.GetComponent<Rigidbody2D>().angularVelocity);
 	}
 
