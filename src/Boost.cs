@@ -48,6 +48,8 @@ public class Boost : MonoBehaviour
 				EventManager.SendGameEvent(EGameEventId.BoostEnded);
 			}
 			
+			if(MonoSingleton<GUIManager>.Instance.HandlerInGame == null) return;
+
 			MonoSingleton<GUIManager>.Instance.HandlerInGame.Throttle.SetBoostValue(m_fBoostChargeRemaining);
 		}
 	}

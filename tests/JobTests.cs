@@ -143,6 +143,23 @@ public class JobTests
 		Assert.True(sparkle.m_ParticleSystem.isPlaying);
 		Game.Seconds(0.5f);
 		Assert.Empty(UnityEngine.Object.FindObjectsOfType<PooledParticleEffect>());
+
+		// A round that ends while the boost runs ends quietly; the next one starts without a boost
+		game.Boost.AddBoost(game.GameStats.NumCollectablesForBoost);
+		Game.Seconds(0.5f);
+		Game.Swipe(1.5f, 0f);
+		while (game.IsGameRunning())
+		{
+			game.OnPlayerHitObstacle(null);
+		}
+		Assert.True(game.Boost.IsRunning);
+		Game.Seconds(1f);
+		Assert.False(Game.Logged("Exception"));
+		Game.Press("bt_replay");
+		Game.Until(() => game.IsGameRunning(), 10f);
+		Game.Seconds(0.1f);
+		Assert.False(game.Boost.IsRunning);
+		Assert.Equal(0f, GUIManager.Instance.HandlerInGame.Throttle.chargedValue);
 	}
 
 	[Fact]
